@@ -1,0 +1,18 @@
+/// <summary>
+/// The artifact tags GEM_1 to GEM_12.
+/// </summary>
+public enum ARTIFACT_TAG
+{  
+    GEM_1,
+    GEM_2,
+    GEM_3,
+    GEM_4,
+    GEM_5,
+    GEM_6,
+    GEM_7,
+    GEM_8,
+    GEM_9,
+    GEM_10,
+    GEM_11,
+    GEM_12
+}

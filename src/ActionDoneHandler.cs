@@ -1,0 +1,4 @@
+/// <summary>
+/// Raised when an IMamaCursorAction has finished.
+/// </summary>
+public delegate void ActionDoneHandler();

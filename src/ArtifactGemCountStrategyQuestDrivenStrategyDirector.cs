@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class ArtifactGemCountStrategyQuestDrivenStrategyDirector : AbstractArtifactGemCountStrategy {
+
+	public AbstractArtifactGemCountStrategy[] gemCountStrategies;
+
+	public override int GetGemCount(){
+		return gemCountStrategies[GetIndex()].GetGemCount();
+	}
+
+	private int GetIndex(){
+		int qi = Managers.Objects.QuestManager.ActualQuestIndex;
+		// The quest index picks the strategy, and indices past the end reuse the last one.
+		return Mathf.Clamp(qi, 0, gemCountStrategies.Length - 1);
+	}
+}

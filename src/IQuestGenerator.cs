@@ -1,0 +1,7 @@
+/// <summary>
+/// Creates a new quest on each call.
+/// </summary>
+public interface IQuestGenerator{
+
+	AbstractQuest GenerateQuest();
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class LoadingBarDebug : MonoBehaviour {
+	
+	public AbstractFakeLoadingBar fakeLB;
+	
+	void Update () {
+		// Logs every frame.
+		Debug.Log("LoadingBar - Progress: "+ fakeLB.Progress);
+	}
+	
+}

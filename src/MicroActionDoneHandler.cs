@@ -1,0 +1,4 @@
+/// <summary>
+/// Raised when an IMicroAction has finished.
+/// </summary>
+public delegate void MicroActionDoneHandler();

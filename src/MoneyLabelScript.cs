@@ -1,0 +1,26 @@
+using UnityEngine;
+
+/// <summary>
+/// Shows the player's money and rewrites it on every MoneyChanged.
+/// </summary>
+[RequireComponent(typeof(SpriteText))]
+public class MoneyLabelScript : MonoBehaviour 
+{
+	private SpriteText text;
+	
+	
+	private void Start()
+	{
+		Managers.Player.MoneyChanged += MoneyChanged;
+		
+		text = gameObject.GetComponent<SpriteText>();
+		
+		text.Text = "" + Managers.Player.Money;
+	}
+	
+	
+	private void MoneyChanged( int oldValue, int newValue )
+	{
+		text.Text = "" + newValue;
+	}
+}
