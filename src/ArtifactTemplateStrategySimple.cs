@@ -12,7 +12,7 @@ public class ArtifactTemplateStrategySimple : AbstractArtifactTemplateStrategy {
 	
 	private PRODUCT_TYPE ChooseArtifact(){
 		if(TypeRestricted){
-			PRODUCT_TYPE type = PRODUCT_TYPE.RING;
+			PRODUCT_TYPE type = PRODUCT_TYPE.BOTTLE;
 			// Rerolls until the type differs from the restricted one. With only one available type
 			// the loop stops anyway and may return it.
 			do{

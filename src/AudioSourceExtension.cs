@@ -32,7 +32,7 @@ public static class AudioSourceExtension {
     /// Fades volume linearly between 0 and 1 over timer seconds, scaled by volumeMultiplier; with
     /// timer 2, step is 0.5 per second.
     /// </summary>
-    public static IEnumerator FadeAudio(this AudioSource audio, float timer, Fade fadeType, float volumeMultiplier, System.Action onComplete) {
+    public static IEnumerator FadeAudio(this AudioSource audio, float timer, Fade fadeType, float volumeMultiplier, System.Action onComplete = null) {
 		float start = fadeType == Fade.IN ? 0.0f : 1.0f;
 		float end = fadeType == Fade.IN ? 1.0f : 0.0f;
 		float i = 0.0f;

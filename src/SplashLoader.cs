@@ -20,6 +20,7 @@ public class SplashLoader : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
+		LoadSplashes();
 	}
 
 	private void LoadSplashes(){

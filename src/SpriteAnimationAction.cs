@@ -26,6 +26,6 @@ public class SpriteAnimationAction : AbstractAction {
 	private int GetRandomFrame()
 	{
 		int animationLength = spriteToAnim.GetAnim(animationName).GetFrameCount();
-		return Random.Range(0, animationLength+1);
+		return Random.Range(0, animationLength);
 	}
 }

@@ -25,7 +25,7 @@ public class ThiefAnimator : AbstractHeroAnimator
     {
         // Sneak playback speed is scaled by difficulty, the same way the walking script scales
         // movement speed, so feet stay in step with motion.
-        sneakSpeedAnim = this.Managers.Objects.Difficulty.GetBanditSpeed(this.sneakSpeedAnim);
+        sneakSpeedAnim = Managers.Objects.Difficulty.GetBanditSpeed(this.sneakSpeedAnim);
         leftAnimation[ANIM_RUN].speed = runSpeedAnim;
         rightAnimation[ANIM_RUN].speed = runSpeedAnim;
 

@@ -167,10 +167,10 @@ public class ThiefCoordinator : AbstractHeroCoordinator
 
     private void DropGem(int gemIndex)
     {
-        Transform gem = this.Managers.Gems.CreateNewGem(gemIndex);
+        Transform gem = Managers.Gems.CreateNewGem(gemIndex);
 
         // Dropped gems are parented to the sweeping floor so they outlive the thief.
-        gem.parent = this.Managers.Objects.SweepingFloor.transform;
+        gem.parent = Managers.Objects.SweepingFloor.transform;
 
         // Each gem lands at a random spot within one unit of the thief on the XZ plane.
         Vector2 offset = Random.insideUnitCircle;

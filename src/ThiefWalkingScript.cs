@@ -19,7 +19,7 @@ public class ThiefWalkingScript : AbstractHeroWalkingScript
     {
         // Each thief gets a random base speed between min and max, then scaled by difficulty.
         sneakSpeed = Random.Range(sneakSpeedMin, sneakSpeedMax);
-        sneakSpeed = this.Managers.Objects.Difficulty.GetBanditSpeed(this.sneakSpeed);
+        sneakSpeed = Managers.Objects.Difficulty.GetBanditSpeed(this.sneakSpeed);
     }
 
     public void WalkToChest(WayPoint[] waypoints, Transform chest)

@@ -1,0 +1,84 @@
+// Stand-in for Unity's MonoBehaviour: coroutines and Invoke timers, run by the frame loop in Scene.
+using System.Collections;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public class MonoBehaviour : Behaviour
+	{
+		internal bool started;
+
+		public bool useGUILayout = true;
+
+		public static void print(object message) { Debug.Log(message); }
+
+		/// <summary>Runs the routine up to its first yield now, and the rest as the frame loop resumes it.</summary>
+		public Coroutine StartCoroutine(IEnumerator routine)
+		{
+			Coroutine co = new Coroutine(this, routine, null);
+			Scene.StartCoroutine(co);
+			return co;
+		}
+
+		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
+
+		public Coroutine StartCoroutine(string methodName, object value)
+		{
+			MethodInfo m = Messages.FindMethod(GetType(), methodName, value != null ? 1 : 0);
+			if (m == null && value == null) m = Messages.FindMethod(GetType(), methodName, 1);
+			if (m == null)
+			{
+				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
+				return null;
+			}
+			IEnumerator routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new object[] { value } : null);
+			Coroutine co = new Coroutine(this, routine, methodName);
+			Scene.StartCoroutine(co);
+			return co;
+		}
+
+		public void StopCoroutine(string methodName) { Scene.StopCoroutines(this, methodName); }
+
+		public void StopAllCoroutines() { Scene.StopCoroutines(this, null); }
+
+		public void Invoke(string methodName, float time) { Scene.AddInvoke(this, methodName, time, -1f); }
+
+		public void InvokeRepeating(string methodName, float time, float repeatRate) { Scene.AddInvoke(this, methodName, time, repeatRate); }
+
+		public void CancelInvoke() { Scene.CancelInvoke(this, null); }
+
+		public void CancelInvoke(string methodName) { Scene.CancelInvoke(this, methodName); }
+
+		public bool IsInvoking() { return Scene.IsInvoking(this, null); }
+
+		public bool IsInvoking(string methodName) { return Scene.IsInvoking(this, methodName); }
+	}
+
+	public class YieldInstruction { }
+
+	/// <summary>A running routine: ends when its enumerator ends, its owner is destroyed or deactivated, or it is stopped.</summary>
+	public sealed class Coroutine : YieldInstruction
+	{
+		internal readonly MonoBehaviour owner;
+		internal readonly IEnumerator routine;
+		internal readonly string methodName;
+		internal bool done;
+		internal int resumeFrame;
+		internal float resumeAt;
+		internal Coroutine waitingOn;
+
+		internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		{
+			this.owner = owner;
+			this.routine = routine;
+			this.methodName = methodName;
+		}
+	}
+
+	public sealed class WaitForSeconds : YieldInstruction
+	{
+		internal readonly float seconds;
+
+		public WaitForSeconds(float seconds) { this.seconds = seconds; }
+	}
+}

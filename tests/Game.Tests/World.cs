@@ -1,0 +1,26 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+namespace Game.Tests
+{
+	/// <summary>The engine's part that every test shares: a fresh world with its own PlayerPrefs file.</summary>
+	public static class World
+	{
+		public static string PrefsFile { get; private set; }
+
+		public static void Fresh()
+		{
+			Host.Quiet = true;
+			PrefsFile = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N") + ".prefs");
+			Host.Reset(PrefsFile);
+			UnityEngine.Random.seed = 1;
+		}
+
+		/// <summary>Steps frames of 20 ms for that many seconds.</summary>
+		public static void Run(float seconds)
+		{
+			Host.Run(seconds, 0.02f);
+		}
+	}
+}
