@@ -78,9 +78,40 @@ namespace UnityEngine
 				{
 					if (!engineType && !Serialized(f)) continue;
 					object value = Copy(f.GetValue(source), map, 0);
+					if (value == null && !engineType) value = SerializedDefault(f.FieldType);
 					if (value != Skip) f.SetValue(target, value);
 				}
 			}
+		}
+
+		/// <summary>What Unity's serializer makes of a null field: an empty string, array or list, a new
+		/// [Serializable] object; references stay null.</summary>
+		private static object SerializedDefault(Type type)
+		{
+			if (type == typeof(string)) return "";
+			if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
+			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
+			if (type.IsClass && type.IsSerializable && !typeof(Object).IsAssignableFrom(type) && !typeof(Delegate).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null) return Activator.CreateInstance(type);
+			return null;
+		}
+
+		/// <summary>Gives the serialized null fields of the game's components in this hierarchy the values they
+		/// have in an object loaded from a scene.</summary>
+		internal static void ApplySerializedDefaults(GameObject go, bool children)
+		{
+			foreach (Component c in go.components)
+			{
+				if (c.GetType().Assembly == typeof(Object).Assembly) continue;
+				for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
+				{
+					foreach (FieldInfo f in t.GetFields(Fields))
+					{
+						if (Serialized(f) && f.GetValue(c) == null) f.SetValue(c, SerializedDefault(f.FieldType));
+					}
+				}
+			}
+			if (!children) return;
+			foreach (Transform child in go.transform.ChildList()) ApplySerializedDefaults(child.gameObject, true);
 		}
 
 		private static bool Serialized(FieldInfo f)

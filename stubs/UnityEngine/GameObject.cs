@@ -77,7 +77,7 @@ namespace UnityEngine
 			}
 			Component c = (Component)Activator.CreateInstance(type);
 			Attach(c);
-			if (Live) Lifecycle.Awaken(c);
+			if (Live && !Scene.loading) Lifecycle.Awaken(c);
 			return c;
 		}
 

@@ -113,6 +113,12 @@ namespace UnityEngine
 			return go;
 		}
 
+		/// <summary>Builds a scene as Unity loads one: the objects that build creates are wired first; then each
+		/// serialized field left null gets what Unity's serializer gives it (an empty string, array or list, a new
+		/// [Serializable] object), and only then Awake and OnEnable run, object after object. Scenes registered with
+		/// RegisterScene are built the same way.</summary>
+		public static void LoadScene(Action build) { Scene.Load(build); }
+
 		/// <summary>One frame of the player loop: Start where due, Update, Invoke timers, coroutines, LateUpdate, OnGUI,
 		/// then the destroys and the scene load of this frame.</summary>
 		public static void Step(float deltaTime)
@@ -173,7 +179,7 @@ namespace UnityEngine
 			Scene.Clear(false);
 			Application.levelName = name;
 			Action build;
-			if (scenes.TryGetValue(name, out build)) build();
+			if (scenes.TryGetValue(name, out build)) Scene.Load(build);
 		}
 	}
 }

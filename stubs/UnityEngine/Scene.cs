@@ -23,7 +23,37 @@ namespace UnityEngine
 			public bool cancelled;
 		}
 
+		/// <summary>While a scene is being built, Awake waits until the whole scene is there (see Load).</summary>
+		internal static bool loading;
+
 		internal static void Register(GameObject go) { objects.Add(go); }
+
+		/// <summary>Builds a scene as Unity loads one: every object is created and wired first, its serialized
+		/// fields get their defaults, and only then Awake and OnEnable run, object after object.</summary>
+		internal static void Load(System.Action build)
+		{
+			int first = objects.Count;
+			bool outer = loading;
+			loading = true;
+			try
+			{
+				build();
+			}
+			finally
+			{
+				loading = outer;
+			}
+			if (outer) return;
+			List<GameObject> created = objects.GetRange(first, objects.Count - first);
+			foreach (GameObject go in created)
+			{
+				if (!go.destroyed) Cloner.ApplySerializedDefaults(go, false);
+			}
+			foreach (GameObject go in created)
+			{
+				if (go.Live) Lifecycle.Activated(go);
+			}
+		}
 
 		/// <summary>Every object not yet destroyed, in creation order (a copy, safe to change the scene while reading).</summary>
 		internal static List<GameObject> Objects()
