@@ -23,7 +23,8 @@ namespace UnityEngine
 		private static bool quitSent;
 
 		/// <summary>Empties the world: every object, timer and coroutine gone, time at zero, no input, no registered
-		/// scene, and PlayerPrefs read from the given file (a fresh, empty store when the file doesn't exist).</summary>
+		/// scene, the screen as a new player finds it, and PlayerPrefs read from the given file (a fresh, empty store
+		/// when the file doesn't exist).</summary>
 		public static void Reset(string playerPrefsFile)
 		{
 			Scene.Clear(true);
@@ -42,6 +43,7 @@ namespace UnityEngine
 			Application.levelName = "";
 			Application.pendingLevel = null;
 			AudioListener.volume = 1f;
+			Screen.Reset();
 			PlayerPrefs.UseFile(playerPrefsFile);
 		}
 

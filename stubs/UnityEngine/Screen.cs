@@ -3,9 +3,20 @@ namespace UnityEngine
 {
 	public static class Screen
 	{
-		internal static Resolution[] available = new Resolution[] { new Resolution { width = 1024, height = 768, refreshRate = 60 } };
-		internal static Resolution current = available[0];
-		private static bool full = true;
+		internal static Resolution[] available;
+		internal static Resolution current;
+		private static bool full;
+
+		static Screen() { Reset(); }
+
+		/// <summary>Host's part: the display as a new player finds it (one 1024x768 mode, fullscreen, system cursor).</summary>
+		internal static void Reset()
+		{
+			available = new Resolution[] { new Resolution { width = 1024, height = 768, refreshRate = 60 } };
+			current = available[0];
+			full = true;
+			showCursor = true;
+		}
 
 		public static Resolution[] resolutions { get { return (Resolution[])available.Clone(); } }
 
