@@ -85,13 +85,24 @@ namespace UnityEngine
 		}
 
 		/// <summary>What Unity's serializer makes of a null field: an empty string, array or list, a new
-		/// [Serializable] object; references stay null.</summary>
-		private static object SerializedDefault(Type type)
+		/// [Serializable] object (its own null fields made so in turn); references stay null.</summary>
+		private static object SerializedDefault(Type type, int depth = 0)
 		{
 			if (type == typeof(string)) return "";
 			if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
 			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
-			if (type.IsClass && type.IsSerializable && !typeof(Object).IsAssignableFrom(type) && !typeof(Delegate).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null) return Activator.CreateInstance(type);
+			if (type.IsClass && type.IsSerializable && !typeof(Object).IsAssignableFrom(type) && !typeof(Delegate).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null)
+			{
+				object o = Activator.CreateInstance(type);
+				for (Type t = type; t != null && t != typeof(object) && depth < 7; t = t.BaseType)
+				{
+					foreach (FieldInfo f in t.GetFields(Fields))
+					{
+						if (Serialized(f) && f.GetValue(o) == null) f.SetValue(o, SerializedDefault(f.FieldType, depth + 1));
+					}
+				}
+				return o;
+			}
 			return null;
 		}
 

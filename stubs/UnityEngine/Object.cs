@@ -79,9 +79,13 @@ namespace UnityEngine
 			return null;
 		}
 
+		/// <summary>Every one on an active object, in an array of that type (so `as GameObject[]` works, as in Unity).</summary>
 		public static Object[] FindObjectsOfType(Type type)
 		{
-			return new List<Object>(Scene.FindAll(type)).ToArray();
+			List<Object> found = new List<Object>(Scene.FindAll(type));
+			Object[] array = (Object[])Array.CreateInstance(type, found.Count);
+			found.CopyTo(array);
+			return array;
 		}
 	}
 }

@@ -32,7 +32,8 @@ namespace UnityEngine
 		/// fields get their defaults, and only then Awake and OnEnable run, object after object.</summary>
 		internal static void Load(System.Action build)
 		{
-			int first = objects.Count;
+			// Not an index: a search during the build drops destroyed objects of the last scene from the list.
+			HashSet<GameObject> before = new HashSet<GameObject>(objects);
 			bool outer = loading;
 			loading = true;
 			try
@@ -44,7 +45,7 @@ namespace UnityEngine
 				loading = outer;
 			}
 			if (outer) return;
-			List<GameObject> created = objects.GetRange(first, objects.Count - first);
+			List<GameObject> created = objects.FindAll(go => !before.Contains(go));
 			foreach (GameObject go in created)
 			{
 				if (!go.destroyed) Cloner.ApplySerializedDefaults(go, false);
@@ -353,13 +354,14 @@ namespace UnityEngine
 			return found;
 		}
 
-		/// <summary>Calls the method with the value when it takes one argument, or without when it takes none.
-		/// A method that returns IEnumerator runs as a coroutine. Returns whether the component had it.</summary>
+		/// <summary>Calls the method with the value when it takes one argument, or without when it takes none (which
+		/// wins when no value is given). A method that returns IEnumerator runs as a coroutine. Returns whether the
+		/// component had it.</summary>
 		internal static bool Call(Component c, string name, object value = null)
 		{
 			MethodInfo m = FindMethod(c.GetType(), name, 1);
 			object[] args = new object[] { value };
-			if (m == null || (value != null && !m.GetParameters()[0].ParameterType.IsInstanceOfType(value)))
+			if (m == null || value == null || !m.GetParameters()[0].ParameterType.IsInstanceOfType(value))
 			{
 				MethodInfo none = FindMethod(c.GetType(), name, 0);
 				if (none != null)

@@ -29,6 +29,8 @@ namespace Game.Tests
 		public GameObject NestPrefab;
 		public GameObject EggPrefab;
 		public GameObject DragonPrefab;
+		/// <summary>Its prefabs (set after more): every prefab of PrefabManager and the dragon, for a load to make again.</summary>
+		public SaveGameManager Saves;
 
 		/// <summary>The cave built last (by Load, or by the game loading a registered scene).</summary>
 		public static Cave Last;
@@ -49,6 +51,53 @@ namespace Game.Tests
 			Host.RegisterScene(scene, () => Build(init, more));
 		}
 
+		/// <summary>A new game (InitializationManager's), loaded and settled; more runs inside the scene's build.</summary>
+		public static Cave NewGame(Action<Cave> more = null)
+		{
+			World.Fresh();
+			Cave c = Load(true, more);
+			World.Run(2f);
+			return c;
+		}
+
+		/// <summary>Clicks the clock button and lets the morning settle (eggs become clickable, dragons wake).</summary>
+		public void StartDay()
+		{
+			EZHost.Click(ClockButton.GetComponent<UIButton>());
+			World.Run(1f);
+		}
+
+		/// <summary>A whole day: started by the clock button, ended at once by the start-night button.</summary>
+		public void DayAndNight()
+		{
+			StartDay();
+			EZHost.Click(StartNightButton.GetComponent<UIButton>());
+			World.Run(0.1f);
+		}
+
+		/// <summary>Cracks the nest's egg with five clicks (an egg that is never empty) and returns the dragon hatched.</summary>
+		public static GameObject Hatch(NestScript nest)
+		{
+			EggScript egg = nest.Egg;
+			egg.emptyProbability = 0f;
+			for (int i = 0; i < 5; i++)
+			{
+				Host.Click(egg.gameObject);
+			}
+			World.Run(0.1f);
+			return nest.Dragon;
+		}
+
+		/// <summary>A GUI progress bar driven by the script T (the food or gem bar of the cave's GUI).</summary>
+		public static UIProgressBar Bar<T>() where T : MonoBehaviour
+		{
+			GameObject go = new GameObject(typeof(T).Name);
+			go.AddComponent<BoxCollider>();
+			UIProgressBar bar = go.AddComponent<UIProgressBar>();
+			go.AddComponent<T>();
+			return bar;
+		}
+
 		/// <summary>Creates and wires the cave's objects; call it inside a scene's build.</summary>
 		public static Cave Build(bool init = false, Action<Cave> more = null)
 		{
@@ -66,6 +115,7 @@ namespace Game.Tests
 			{
 				more(c);
 			}
+			c.Saves.prefabs = c.SavedPrefabs();
 			return c;
 		}
 
@@ -96,7 +146,7 @@ namespace Game.Tests
 			Add<DebrisManager>();
 			Add<CaveJewelerySwapManager>();
 			Fill(Add<JeweleryGemManager>(), 0);
-			Add<SaveGameManager>();
+			Saves = Add<SaveGameManager>();
 			SaveData = Add<SaveDataContainer>();
 			SaveData.gameObject.AddComponent<GameDataSaver>();
 			Add<CursorManager>().cursorHandler = new GameObject("CursorHandler");
@@ -129,7 +179,11 @@ namespace Game.Tests
 			}
 			Child(cave.transform, "SweepingFloor").AddComponent<SweepingFloorScript>();
 			Child(cave.transform, "DragonWalkingArea").AddComponent<Area>();
-			Child(cave.transform, "EditPlane").AddComponent<BoxCollider>();
+			// The plane that edit mode's FollowCursor projects the mouse onto: on its layer, wide enough for the cave.
+			GameObject editPlane = Child(cave.transform, "EditPlane");
+			editPlane.AddComponent<BoxCollider>();
+			editPlane.layer = LayerMask.NameToLayer("EditPlane");
+			editPlane.transform.localScale = new Vector3(100, 100, 1);
 			GameObject fader = Child(cave.transform, "NightFader");
 			fader.AddComponent<MeshRenderer>();
 			Clips(fader, 1f, "FadeAlphaNight", "FadeAlphaDay");
@@ -230,12 +284,16 @@ namespace Game.Tests
 			prefabs.foodParticles = Host.NewPrefab("FoodParticles").AddComponent<ManualTrigger>().transform;
 			prefabs.gemParticles = Host.NewPrefab("GemParticles").AddComponent<ManualTrigger>().transform;
 			prefabs.fillRackButtonPrefab = Bubble<FillRackButton>("FillRackButton").transform;
-			prefabs.fillRackButtonPrefab.gameObject.AddComponent<UIButton>();
+			UIButton fill = prefabs.fillRackButtonPrefab.gameObject.AddComponent<UIButton>();
+			fill.scriptWithMethodToInvoke = prefabs.fillRackButtonPrefab.GetComponent<FillRackButton>();
+			fill.methodToInvoke = "OnClick";
 			prefabs.chestProgressPrefab = Bubble<ChestProgressScript>("ChestProgress").transform;
 			GameObject bar = Child(prefabs.chestProgressPrefab, "Bar");
 			bar.AddComponent<ProgressBarFiller>();
 			Child(prefabs.chestProgressPrefab, "Text").AddComponent<SpriteText>();
 			prefabs.foodIconPrefab = Bubble("FoodIcon");
+			prefabs.foodIconPrefab.gameObject.AddComponent<HungerBubbleScript>();
+			Clips(prefabs.foodIconPrefab.gameObject, 1f, "hungerBubble");
 			prefabs.zzzIconPrefab = Bubble("ZzzIcon");
 			prefabs.infoTextBig = InfoText("InfoTextBig");
 			prefabs.infoTextSmall = InfoText("InfoTextSmall");
@@ -270,6 +328,7 @@ namespace Game.Tests
 				tree.manaSpots[i] = Child(tree.transform, "ManaSpot" + i).AddComponent<ManaSpot>();
 			}
 			prefabs.manaTreePrefab = tree.gameObject;
+			prefabs.chefPrefab = Chef();
 
 			GemManager gems = ManagersObject.GetComponent<GemManager>();
 			gems.gemTypes = (GEM_TYPE[])Enum.GetValues(typeof(GEM_TYPE));
@@ -288,14 +347,14 @@ namespace Game.Tests
 			return new GameObject(typeof(T).Name).AddComponent<T>();
 		}
 
-		private static GameObject Child(Transform parent, string name)
+		internal static GameObject Child(Transform parent, string name)
 		{
 			GameObject go = new GameObject(name);
 			go.transform.parent = parent;
 			return go;
 		}
 
-		private static void Clips(GameObject go, float length, params string[] names)
+		internal static void Clips(GameObject go, float length, params string[] names)
 		{
 			Animation animation = go.GetComponent<Animation>();
 			if (animation == null)
@@ -329,7 +388,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>A dialog's prefab: buttons (UIButton that calls its ObjectClickedScript) under the board child.</summary>
-		private static GameObject Dialog(string name, string board, params string[] buttons)
+		internal static GameObject Dialog(string name, string board, params string[] buttons)
 		{
 			GameObject prefab = Host.NewPrefab(name);
 			Transform parent = board == null ? prefab.transform : Child(prefab.transform, board).transform;
@@ -344,13 +403,15 @@ namespace Game.Tests
 			return prefab;
 		}
 
-		/// <summary>What the shop builds and edit mode moves: a sellable object that follows the cursor.</summary>
+		/// <summary>What the shop builds and edit mode moves: a sellable object that follows the cursor. SellableItem
+		/// comes after PositionEditableScript, so in selling mode its sell cursor is the one the mouse shows.</summary>
 		private static T Buildable<T>(string name) where T : MonoBehaviour
 		{
 			GameObject prefab = Host.NewPrefab(name);
 			prefab.AddComponent<BoxCollider>();
-			prefab.AddComponent<SellableItem>();
 			prefab.AddComponent<PositionEditableScript>();
+			prefab.AddComponent<SellableItem>();
+			prefab.AddComponent<GameDataSaver>();
 			return prefab.AddComponent<T>();
 		}
 
@@ -380,10 +441,12 @@ namespace Game.Tests
 			return prefab.AddComponent<T>();
 		}
 
-		private static Transform InfoText(string name)
+		internal static Transform InfoText(string name)
 		{
 			GameObject prefab = Host.NewPrefab(name);
-			Child(prefab.transform, "Text").AddComponent<SpriteText>();
+			GameObject text = Child(prefab.transform, "Text");
+			text.AddComponent<MeshRenderer>();
+			text.AddComponent<SpriteText>();
 			return prefab.transform;
 		}
 
@@ -405,8 +468,34 @@ namespace Game.Tests
 			prefab.AddComponent<GemScript>().type = type;
 			prefab.AddComponent<GemPickUp>();
 			prefab.AddComponent<ChangeCursorAction>();
-			Child(Child(prefab.transform, "view").transform, "@model").AddComponent<MeshRenderer>();
+			prefab.AddComponent<GemPickUpAction>();
+			// The model is what the mouse finds: hovering it forwards the trigger to the gem (cursor, pick-up).
+			GameObject model = Child(Child(prefab.transform, "view").transform, "@model");
+			model.AddComponent<MeshRenderer>();
+			model.AddComponent<BoxCollider>();
+			model.AddComponent<OnHoverTrigger>();
+			model.AddComponent<ForwardTriggerToGameObjectAction>();
 			return prefab.transform;
+		}
+
+		/// <summary>The chef: seven food positions, an animated model with a skinned mesh, a particle emitter, a trigger.</summary>
+		private static GameObject Chef()
+		{
+			ChefScript chef = Buildable<ChefScript>("Chef");
+			chef.gameObject.AddComponent<ManualTrigger>();
+			for (int i = 1; i <= 7; i++)
+			{
+				Child(chef.transform, "FoodPosition" + i);
+			}
+			GameObject model = Child(chef.transform, "model");
+			Clips(model, 1f, "cooking", "finishedCooking", "sleeping", "wakeUp");
+			model.animation.wrapMode = WrapMode.Loop;
+			Child(model.transform, "mesh").AddComponent<SkinnedMeshRenderer>();
+			Child(chef.transform, "particles").AddComponent<ParticleEmitter>();
+			chef.chef1Material = new Material();
+			chef.chef2Material = new Material();
+			chef.chef3Material = new Material();
+			return chef.gameObject;
 		}
 
 		private GameObject Egg()
@@ -436,6 +525,7 @@ namespace Game.Tests
 			prefab.AddComponent<DebrisProximityChecker>();
 			prefab.AddComponent<DragonAnimator>();
 			prefab.AddComponent<DragonCoordinator>();
+			prefab.AddComponent<GameDataSaver>();
 			DragonLevelScript level = prefab.GetComponent<DragonLevelScript>();
 			level.babyMaterial = new Material();
 			level.normalMaterial = new Material();
@@ -466,7 +556,7 @@ namespace Game.Tests
 		/// <summary>Gives every null public field of an engine type a blank placeholder under the component's object:
 		/// a GameObject, or a new GameObject with the field's component (its own fields filled too while depth lasts),
 		/// a blank sound; sound arrays get one. Fields set before are kept; abstract types are left null.</summary>
-		private static void Fill(MonoBehaviour owner, int depth)
+		internal static void Fill(MonoBehaviour owner, int depth)
 		{
 			foreach (FieldInfo field in owner.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
 			{
@@ -522,6 +612,20 @@ namespace Game.Tests
 				Fill((MonoBehaviour)c, depth - 1);
 			}
 			return c;
+		}
+
+		private GameObject[] SavedPrefabs()
+		{
+			System.Collections.Generic.List<GameObject> list = new System.Collections.Generic.List<GameObject> { DragonPrefab };
+			foreach (FieldInfo field in typeof(PrefabManager).GetFields(BindingFlags.Public | BindingFlags.Instance))
+			{
+				object value = field.GetValue(ManagersObject.GetComponent<PrefabManager>());
+				if (value is Component || value is GameObject)
+				{
+					list.Add(value is Component ? ((Component)value).gameObject : (GameObject)value);
+				}
+			}
+			return list.ToArray();
 		}
 
 		/// <summary>Every prefab of PrefabManager not built above is a blank prefab (with the field's component).</summary>

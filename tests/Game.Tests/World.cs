@@ -22,5 +22,19 @@ namespace Game.Tests
 		{
 			Host.Run(seconds, 0.02f);
 		}
+
+		/// <summary>Steps frames of 20 ms until done holds (true) or maxSeconds have passed (false).</summary>
+		public static bool RunUntil(Func<bool> done, float maxSeconds)
+		{
+			for (float t = 0f; t < maxSeconds; t += 0.02f)
+			{
+				if (done())
+				{
+					return true;
+				}
+				Host.Step(0.02f);
+			}
+			return done();
+		}
 	}
 }

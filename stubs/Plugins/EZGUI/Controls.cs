@@ -27,7 +27,7 @@ public class AutoSpriteControlBase : AutoSpriteBase
 	public AudioSource soundOnClick;
 	public MonoBehaviour scriptWithMethodToInvoke;
 	public string methodToInvoke = "";
-	private bool enabledForInput = true;
+	[SerializeField] private bool enabledForInput = true;
 	private EZInputDelegate inputDelegate;
 	protected bool pointerOver;
 	protected bool pressed;

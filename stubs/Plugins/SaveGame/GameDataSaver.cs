@@ -2,8 +2,11 @@
 // write and read this object alone under "<profile>.<object name>." (the profile tier); SaveGameMaster writes every
 // such object into a slot. Under a prefix, for each component that is one of the game's MonoBehaviours (not
 // UnityEngine's, not this saver), in GetComponents order: "<prefix>Count" how many there are, then "<prefix><c>.f<n>"
-// the n-th public field and "<prefix><c>.p<n>" the n-th public read/write property of a simple type (int, float,
-// bool, string, enum, Vector3), n counting from 0 without gaps.
+// the n-th public field and "<prefix><c>.p<n>" the n-th read/write property (public getter, setter of any access)
+// of a saved type, n counting from 0 without gaps. Saved types: int, float, bool, string, enum, Vector3, arrays of
+// int, float, bool or enum (';' between values), and references to a GameObject or component: in a slot, the index
+// j of the saved object that holds it, -1 for anything else (null, a prefab, an object without a saver), which a
+// load leaves as it is; the profile tier writes -1.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -30,14 +33,14 @@ public class GameDataSaver : MonoBehaviour
 	{
 		string prefix = profile + "." + gameObject.name + ".";
 		DeleteValues(prefix);
-		WriteValues(prefix);
+		WriteValues(prefix, null);
 		SaveGameMaster.AddProfileTierObject(profile, gameObject.name);
 		PlayerPrefs.Save();
 	}
 
 	public void Load(string profile, int slot, string name)
 	{
-		ReadValues(profile + "." + gameObject.name + ".");
+		ReadValues(profile + "." + gameObject.name + ".", null);
 	}
 
 	/// <summary>Every saver that has woken and is not destroyed, inactive ones too (FindObjectsOfType misses those),
@@ -48,7 +51,8 @@ public class GameDataSaver : MonoBehaviour
 		return new List<GameDataSaver>(savers);
 	}
 
-	internal void WriteValues(string prefix)
+	/// <summary>saved: the objects of the slot, by index (null for the profile tier).</summary>
+	internal void WriteValues(string prefix, List<GameObject> saved)
 	{
 		List<MonoBehaviour> components = SavedComponents();
 		PlayerPrefs.SetInt(prefix + "Count", components.Count);
@@ -58,17 +62,18 @@ public class GameDataSaver : MonoBehaviour
 			List<FieldInfo> fields = Fields(component.GetType());
 			for (int n = 0; n < fields.Count; n++)
 			{
-				Write(prefix + c + ".f" + n, fields[n].FieldType, fields[n].GetValue(component));
+				Write(prefix + c + ".f" + n, fields[n].FieldType, fields[n].GetValue(component), saved);
 			}
 			List<PropertyInfo> properties = Properties(component.GetType());
 			for (int n = 0; n < properties.Count; n++)
 			{
-				Write(prefix + c + ".p" + n, properties[n].PropertyType, properties[n].GetValue(component, null));
+				Write(prefix + c + ".p" + n, properties[n].PropertyType, properties[n].GetValue(component, null), saved);
 			}
 		}
 	}
 
-	internal void ReadValues(string prefix)
+	/// <summary>loaded: the objects of the slot, by index (null for the profile tier: references are left alone).</summary>
+	internal void ReadValues(string prefix, List<GameObject> loaded)
 	{
 		List<MonoBehaviour> components = SavedComponents();
 		int count = Mathf.Min(PlayerPrefs.GetInt(prefix + "Count"), components.Count);
@@ -79,13 +84,15 @@ public class GameDataSaver : MonoBehaviour
 			for (int n = 0; n < fields.Count; n++)
 			{
 				string key = prefix + c + ".f" + n;
-				if (PlayerPrefs.HasKey(key)) fields[n].SetValue(component, Read(key, fields[n].FieldType));
+				object value;
+				if (Read(key, fields[n].FieldType, loaded, out value)) fields[n].SetValue(component, value);
 			}
 			List<PropertyInfo> properties = Properties(component.GetType());
 			for (int n = 0; n < properties.Count; n++)
 			{
 				string key = prefix + c + ".p" + n;
-				if (PlayerPrefs.HasKey(key)) properties[n].SetValue(component, Read(key, properties[n].PropertyType), null);
+				object value;
+				if (Read(key, properties[n].PropertyType, loaded, out value)) properties[n].SetValue(component, value, null);
 			}
 		}
 	}
@@ -117,10 +124,20 @@ public class GameDataSaver : MonoBehaviour
 		return type.Assembly == typeof(MonoBehaviour).Assembly;
 	}
 
-	private static bool IsSimple(Type type)
+	private static bool IsSaved(Type type)
 	{
 		return type == typeof(int) || type == typeof(float) || type == typeof(bool) || type == typeof(string)
-			|| type.IsEnum || type == typeof(Vector3);
+			|| type.IsEnum || type == typeof(Vector3) || IsReference(type) || (type.IsArray && IsNumber(type.GetElementType()));
+	}
+
+	private static bool IsNumber(Type type)
+	{
+		return type == typeof(int) || type == typeof(float) || type == typeof(bool) || type.IsEnum;
+	}
+
+	private static bool IsReference(Type type)
+	{
+		return type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type);
 	}
 
 	private static List<FieldInfo> Fields(Type type)
@@ -128,7 +145,7 @@ public class GameDataSaver : MonoBehaviour
 		List<FieldInfo> list = new List<FieldInfo>();
 		foreach (FieldInfo field in type.GetFields(BindingFlags.Public | BindingFlags.Instance))
 		{
-			if (!field.IsInitOnly && IsSimple(field.FieldType) && !IsEngine(field.DeclaringType)) list.Add(field);
+			if (!field.IsInitOnly && IsSaved(field.FieldType) && !IsEngine(field.DeclaringType)) list.Add(field);
 		}
 		return list;
 	}
@@ -138,38 +155,90 @@ public class GameDataSaver : MonoBehaviour
 		List<PropertyInfo> list = new List<PropertyInfo>();
 		foreach (PropertyInfo property in type.GetProperties(BindingFlags.Public | BindingFlags.Instance))
 		{
-			if (property.GetGetMethod() != null && property.GetSetMethod() != null && property.GetIndexParameters().Length == 0
-				&& IsSimple(property.PropertyType) && !IsEngine(property.DeclaringType)) list.Add(property);
+			if (property.GetGetMethod() != null && property.GetSetMethod(true) != null && property.GetIndexParameters().Length == 0
+				&& IsSaved(property.PropertyType) && !IsEngine(property.DeclaringType)) list.Add(property);
 		}
 		return list;
 	}
 
-	private static void Write(string key, Type type, object value)
+	private static void Write(string key, Type type, object value, List<GameObject> saved)
 	{
-		if (type == typeof(float)) PlayerPrefs.SetFloat(key, (float)value);
+		if (IsReference(type))
+		{
+			GameObject target = value is Component ? ((Component)value).gameObject : value as GameObject;
+			int index = -1;
+			for (int j = 0; saved != null && target != null && j < saved.Count; j++)
+			{
+				if (ReferenceEquals(saved[j], target)) index = j;
+			}
+			PlayerPrefs.SetInt(key, index);
+		}
+		else if (type.IsArray)
+		{
+			List<string> parts = new List<string>();
+			foreach (object element in (Array)value ?? new object[0]) parts.Add(Number(type.GetElementType(), element));
+			PlayerPrefs.SetString(key, string.Join(";", parts.ToArray()));
+		}
+		else if (type == typeof(float)) PlayerPrefs.SetFloat(key, (float)value);
 		else if (type == typeof(string)) PlayerPrefs.SetString(key, (string)value);
 		else if (type == typeof(bool)) PlayerPrefs.SetInt(key, (bool)value ? 1 : 0);
-		else if (type == typeof(Vector3))
-		{
-			Vector3 v = (Vector3)value;
-			PlayerPrefs.SetString(key, v.x.ToString("R", CultureInfo.InvariantCulture) + ";" + v.y.ToString("R", CultureInfo.InvariantCulture)
-				+ ";" + v.z.ToString("R", CultureInfo.InvariantCulture));
-		}
+		else if (type == typeof(Vector3)) PlayerPrefs.SetString(key, VectorText((Vector3)value));
 		else PlayerPrefs.SetInt(key, Convert.ToInt32(value));
 	}
 
-	private static object Read(string key, Type type)
+	/// <summary>Whether the key holds a value to set, and the value.</summary>
+	private static bool Read(string key, Type type, List<GameObject> loaded, out object value)
 	{
-		if (type == typeof(float)) return PlayerPrefs.GetFloat(key);
-		if (type == typeof(string)) return PlayerPrefs.GetString(key);
-		if (type == typeof(bool)) return PlayerPrefs.GetInt(key) != 0;
-		if (type == typeof(Vector3))
+		value = null;
+		if (!PlayerPrefs.HasKey(key)) return false;
+		if (IsReference(type))
 		{
-			string[] parts = PlayerPrefs.GetString(key).Split(';');
-			return new Vector3(float.Parse(parts[0], CultureInfo.InvariantCulture), float.Parse(parts[1], CultureInfo.InvariantCulture),
-				float.Parse(parts[2], CultureInfo.InvariantCulture));
+			int index = PlayerPrefs.GetInt(key);
+			if (loaded == null || index < 0 || index >= loaded.Count || loaded[index] == null) return false;
+			value = type == typeof(GameObject) ? (object)loaded[index] : loaded[index].GetComponent(type);
+			return value != null;
 		}
-		if (type.IsEnum) return Enum.ToObject(type, PlayerPrefs.GetInt(key));
-		return PlayerPrefs.GetInt(key);
+		if (type.IsArray)
+		{
+			string text = PlayerPrefs.GetString(key);
+			string[] parts = text.Length == 0 ? new string[0] : text.Split(';');
+			Array array = Array.CreateInstance(type.GetElementType(), parts.Length);
+			for (int i = 0; i < parts.Length; i++) array.SetValue(Parse(type.GetElementType(), parts[i]), i);
+			value = array;
+		}
+		else if (type == typeof(float)) value = PlayerPrefs.GetFloat(key);
+		else if (type == typeof(string)) value = PlayerPrefs.GetString(key);
+		else if (type == typeof(bool)) value = PlayerPrefs.GetInt(key) != 0;
+		else if (type == typeof(Vector3)) value = ParseVector(PlayerPrefs.GetString(key));
+		else if (type.IsEnum) value = Enum.ToObject(type, PlayerPrefs.GetInt(key));
+		else value = PlayerPrefs.GetInt(key);
+		return true;
+	}
+
+	private static string Number(Type type, object value)
+	{
+		if (type == typeof(float)) return ((float)value).ToString("R", CultureInfo.InvariantCulture);
+		if (type == typeof(bool)) return (bool)value ? "1" : "0";
+		return Convert.ToInt32(value).ToString(CultureInfo.InvariantCulture);
+	}
+
+	private static object Parse(Type type, string text)
+	{
+		if (type == typeof(float)) return float.Parse(text, CultureInfo.InvariantCulture);
+		int number = int.Parse(text, CultureInfo.InvariantCulture);
+		if (type == typeof(bool)) return number != 0;
+		return type.IsEnum ? Enum.ToObject(type, number) : (object)number;
+	}
+
+	/// <summary>"x;y;z", exact.</summary>
+	internal static string VectorText(Vector3 v)
+	{
+		return Number(typeof(float), v.x) + ";" + Number(typeof(float), v.y) + ";" + Number(typeof(float), v.z);
+	}
+
+	internal static Vector3 ParseVector(string text)
+	{
+		string[] parts = text.Split(';');
+		return new Vector3((float)Parse(typeof(float), parts[0]), (float)Parse(typeof(float), parts[1]), (float)Parse(typeof(float), parts[2]));
 	}
 }

@@ -1,6 +1,7 @@
 // Stands in for the save-game plug-in's SaveGameManager: one in each scene. As it starts it finishes a pending load
 // (SaveGameMaster.Load) into this scene, then calls the CallWhenDoneLoading callbacks; callbacks given later are
-// called at once. CallBeforeSave callbacks run at the start of every save.
+// called at once. CallBeforeSave callbacks run at the start of every save. The scene's part: prefabs, the prefabs of
+// the objects made at run time that a load makes again (a saved "<name>(Clone)" from the prefab named <name>).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -9,6 +10,8 @@ public class SaveGameManager : MonoBehaviour
 	public delegate void SaveGameHandler();
 
 	private static SaveGameManager current;
+
+	public GameObject[] prefabs;
 
 	private readonly List<SaveGameHandler> doneLoading = new List<SaveGameHandler>();
 	private readonly List<SaveGameHandler> beforeSave = new List<SaveGameHandler>();
@@ -38,7 +41,7 @@ public class SaveGameManager : MonoBehaviour
 
 	void Start()
 	{
-		restoredGame = SaveGameMaster.instance.RestorePendingLoad();
+		restoredGame = SaveGameMaster.instance.RestorePendingLoad(this);
 		loaded = true;
 		SaveGameHandler[] callbacks = doneLoading.ToArray();
 		doneLoading.Clear();

@@ -3,12 +3,18 @@
 //   SaveGameProfiles                    the profile names in order of creation, '|' between them
 //   SaveGameActiveProfile               the active profile
 //   <p>.<s>.Scene  .Name  .Count        the scene the slot was saved from, its name, how many objects it holds
-//   <p>.<s>.<j>.ID                      the object's name (a load matches objects by name, the k-th of a name to
-//                                       the k-th of that name in the scene)
+//   <p>.<s>.<j>.ID                      the object's hierarchy path, "Root/Child/Object" (a load matches the k-th
+//                                       saved object of a path to the k-th saver object of that path in the scene)
+//   <p>.<s>.<j>.Position .Rotation .Scale .Active   its transform under its parent (local values, ';' between
+//                                       numbers) and whether it was active
 //   <p>.<s>.<j>.Count  .<c>.f<n>  .<c>.p<n>      the object's values (see GameDataSaver)
 //   <p>.Objects                         the objects saved in the profile tier, '|' between them
 //   <p>.<object>.Count  .<c>.f<n>  .<c>.p<n>     the profile tier (GameDataSaver.Save)
-// The master lives on an object kept across scene loads: it carries a pending load into the scene it loads.
+// The master lives on an object kept across scene loads: it carries a pending load into the scene it loads. There a
+// saved object that the fresh scene lacks and that was a clone ("<prefab>(Clone)", made at run time: a dragon, a
+// bought nest) is instantiated again from the prefab of that name in the scene's SaveGameManager.prefabs, under its
+// saved parent (parents first; children that come with the clone are matched, not made again). Then every matched
+// object gets its transform, its values (references last resolved to the loaded objects) and its active state.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -116,13 +122,22 @@ public class SaveGameMaster : MonoBehaviour
 		DeleteSlot(profile, slot);
 		string prefix = profile + "." + slot + ".";
 		List<GameDataSaver> savers = GameDataSaver.All();
+		List<GameObject> saved = savers.ConvertAll(s => s.gameObject);
 		PlayerPrefs.SetString(prefix + "Scene", Application.loadedLevelName);
 		PlayerPrefs.SetString(prefix + "Name", name);
 		PlayerPrefs.SetInt(prefix + "Count", savers.Count);
 		for (int j = 0; j < savers.Count; j++)
 		{
-			PlayerPrefs.SetString(prefix + j + ".ID", savers[j].gameObject.name);
-			savers[j].WriteValues(prefix + j + ".");
+			Transform t = saved[j].transform;
+			string key = prefix + j + ".";
+			PlayerPrefs.SetString(key + "ID", PathOf(t));
+			PlayerPrefs.SetString(key + "Position", GameDataSaver.VectorText(t.localPosition));
+			Quaternion r = t.localRotation;
+			PlayerPrefs.SetString(key + "Rotation", GameDataSaver.VectorText(new Vector3(r.x, r.y, r.z)) + ";"
+				+ r.w.ToString("R", System.Globalization.CultureInfo.InvariantCulture));
+			PlayerPrefs.SetString(key + "Scale", GameDataSaver.VectorText(t.localScale));
+			PlayerPrefs.SetInt(key + "Active", saved[j].active ? 1 : 0);
+			savers[j].WriteValues(key, saved);
 		}
 		PlayerPrefs.Save();
 	}
@@ -142,32 +157,114 @@ public class SaveGameMaster : MonoBehaviour
 		Application.LoadLevel(pendingScene);
 	}
 
-	/// <summary>Called by a SaveGameManager as it starts: ends the pending load, putting the slot's values back into the
-	/// scene's GameDataSaver objects when this is the scene it loaded. Returns whether it did.</summary>
-	internal bool RestorePendingLoad()
+	/// <summary>Called by a SaveGameManager as it starts: ends the pending load, putting the slot's objects and values back
+	/// into this scene when it is the scene it loaded. Returns whether it did.</summary>
+	internal bool RestorePendingLoad(SaveGameManager manager)
 	{
 		if (pendingProfile == null) return false;
 		string prefix = pendingProfile + "." + pendingSlot + ".";
 		pendingProfile = null;
 		if (pendingScene != Application.loadedLevelName) return false;
 
-		Dictionary<string, Queue<GameDataSaver>> byName = new Dictionary<string, Queue<GameDataSaver>>();
-		foreach (GameDataSaver saver in GameDataSaver.All())
-		{
-			string obj = saver.gameObject.name;
-			if (!byName.ContainsKey(obj)) byName[obj] = new Queue<GameDataSaver>();
-			byName[obj].Enqueue(saver);
-		}
 		int count = PlayerPrefs.GetInt(prefix + "Count");
+		string[] ids = new string[count];
+		int[] nth = new int[count];
 		for (int j = 0; j < count; j++)
 		{
-			Queue<GameDataSaver> named;
-			if (byName.TryGetValue(PlayerPrefs.GetString(prefix + j + ".ID"), out named) && named.Count > 0)
+			ids[j] = PlayerPrefs.GetString(prefix + j + ".ID");
+			nth[j] = System.Array.FindAll(ids, id => id == ids[j]).Length - 1;
+		}
+
+		// Clones the scene lacks, parents before children.
+		List<int> byDepth = new List<int>();
+		for (int j = 0; j < count; j++) byDepth.Add(j);
+		byDepth.Sort((a, b) => Depth(ids[a]) != Depth(ids[b]) ? Depth(ids[a]).CompareTo(Depth(ids[b])) : a.CompareTo(b));
+		foreach (int j in byDepth)
+		{
+			if (Find(ids[j], nth[j]) == null) Recreate(ids[j], manager);
+		}
+
+		List<GameObject> loaded = new List<GameObject>();
+		for (int j = 0; j < count; j++) loaded.Add(Find(ids[j], nth[j]));
+		for (int j = 0; j < count; j++)
+		{
+			if (loaded[j] == null)
 			{
-				named.Dequeue().ReadValues(prefix + j + ".");
+				Debug.LogWarning("Saved object " + ids[j] + " is not in the scene");
+				continue;
 			}
+			string key = prefix + j + ".";
+			Transform t = loaded[j].transform;
+			string parentPath = ParentPath(ids[j]);
+			if (PathOf(t.parent) != parentPath) t.parent = FindPath(parentPath);
+			t.localPosition = GameDataSaver.ParseVector(PlayerPrefs.GetString(key + "Position"));
+			string[] r = PlayerPrefs.GetString(key + "Rotation").Split(';');
+			t.localRotation = new Quaternion(Parse(r[0]), Parse(r[1]), Parse(r[2]), Parse(r[3]));
+			t.localScale = GameDataSaver.ParseVector(PlayerPrefs.GetString(key + "Scale"));
+			loaded[j].GetComponent<GameDataSaver>().ReadValues(key, loaded);
+		}
+		for (int j = 0; j < count; j++)
+		{
+			if (loaded[j] != null) loaded[j].active = PlayerPrefs.GetInt(prefix + j + ".Active") != 0;
 		}
 		return true;
+	}
+
+	/// <summary>Instantiates the prefab that a saved clone was made from, under its saved parent.</summary>
+	private static void Recreate(string id, SaveGameManager manager)
+	{
+		string name = id.Substring(id.LastIndexOf('/') + 1);
+		GameObject prefab = null;
+		if (name.EndsWith("(Clone)") && manager != null && manager.prefabs != null)
+		{
+			string prefabName = name.Substring(0, name.Length - "(Clone)".Length);
+			prefab = System.Array.Find(manager.prefabs, p => p != null && p.name == prefabName);
+		}
+		if (prefab == null) return;
+		GameObject go = (GameObject)Instantiate(prefab);
+		go.name = name;
+		go.transform.parent = FindPath(ParentPath(id));
+	}
+
+	/// <summary>The k-th saver object (in the order they woke) whose hierarchy path is this one, or null.</summary>
+	private static GameObject Find(string path, int k)
+	{
+		foreach (GameDataSaver saver in GameDataSaver.All())
+		{
+			if (PathOf(saver.transform) == path && k-- == 0) return saver.gameObject;
+		}
+		return null;
+	}
+
+	/// <summary>An active object by its hierarchy path ("" or one not found: null, the scene's root).</summary>
+	private static Transform FindPath(string path)
+	{
+		if (path.Length == 0) return null;
+		GameObject go = GameObject.Find("/" + path);
+		if (go == null) Debug.LogWarning("Saved parent " + path + " is not in the scene");
+		return go == null ? null : go.transform;
+	}
+
+	private static string PathOf(Transform t)
+	{
+		if (t == null) return "";
+		return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+	}
+
+	private static string ParentPath(string path)
+	{
+		int slash = path.LastIndexOf('/');
+		return slash < 0 ? "" : path.Substring(0, slash);
+	}
+
+	private static int Depth(string path)
+	{
+		return path.Split('/').Length;
+	}
+
+	private static float Parse(string text)
+	{
+		return float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
 	}
 
 	private static void DeleteSlot(string profile, int slot)
@@ -176,7 +273,7 @@ public class SaveGameMaster : MonoBehaviour
 		int count = PlayerPrefs.GetInt(prefix + "Count");
 		for (int j = 0; j < count; j++)
 		{
-			PlayerPrefs.DeleteKey(prefix + j + ".ID");
+			foreach (string key in new string[] { "ID", "Position", "Rotation", "Scale", "Active" }) PlayerPrefs.DeleteKey(prefix + j + "." + key);
 			GameDataSaver.DeleteValues(prefix + j + ".");
 		}
 		PlayerPrefs.DeleteKey(prefix + "Scene");
