@@ -5,8 +5,9 @@ using UnityEngine;
 namespace Game.Tests
 {
 	/// <summary>The creatures' part of a cave (Cave builds none): creature prefabs (two models with the clips their
-	/// animators name, view/BubblePoint for the zzz icon, a sound), their nests (what the shop builds: a placeable box
-	/// with its NestPoint), the shop's creature tabs, and rubble piles under @debrises.</summary>
+	/// animators name, view/BubblePoint for the zzz icon, a sound; the frog and the whisp with their FSM graphs), their
+	/// nests (what the shop builds: a placeable box with its NestPoint), the shop's creature tabs, rubble piles under
+	/// @debrises, and gems dropped on the floor.</summary>
 	internal static class Creatures
 	{
 		/// <summary>The size of a box that takes no click.</summary>
