@@ -1,7 +1,8 @@
 // Stand-in for PlayMaker's Fsm: named states, each running a list of actions, and transitions from a state on an
 // event name. An event follows the active state's transition: OnExit on the old state's actions, OnEnter on the
 // new one's, then OnUpdate every frame until each calls Finish; when all have finished the FSM gets FINISHED.
-// Every event sent is kept, in order, for the host to read. Instantiate copies states, transitions and variables;
+// Every event sent is kept, in order, for the host to read. Disabling the component resets the FSM (PlayMaker's
+// default), so a pooled object starts over when it is spawned again. Instantiate copies states, transitions and variables;
 // the actions (PlayMaker's own serialization) are copied here, from the FSM the copy was made from.
 using System;
 using System.Collections.Generic;
@@ -31,6 +32,7 @@ namespace HutongGames.PlayMaker
 		private MonoBehaviour owner;
 		private FsmState active;
 		private bool started;
+		private bool stopped;
 		private bool finishedSent;
 		private readonly List<string> eventsSent = new List<string>();
 
@@ -133,7 +135,7 @@ namespace HutongGames.PlayMaker
 		/// <summary>Wakes the actions and enters the start state, once there are states.</summary>
 		internal void Start()
 		{
-			if (started || states.Count == 0) return;
+			if (started || stopped || states.Count == 0) return;
 			started = true;
 			foreach (FsmState state in states)
 			{
@@ -144,6 +146,27 @@ namespace HutongGames.PlayMaker
 			}
 			FsmState first = GetState(startState);
 			if (first != null) Enter(first);
+		}
+
+		/// <summary>As PlayMaker resets an FSM whose component is disabled: the active state is left, and the next
+		/// start enters the start state again.</summary>
+		internal void Stop()
+		{
+			FsmState old = active;
+			active = null;
+			started = false;
+			stopped = true;
+			if (old == null) return;
+			foreach (FsmStateAction action in old.actions)
+			{
+				action.OnExit();
+			}
+		}
+
+		internal void Restart()
+		{
+			stopped = false;
+			Start();
 		}
 
 		internal void Update()

@@ -1,5 +1,5 @@
 // Stand-in for PlayMaker's PlayMakerFSM component: holds one Fsm and its variables; Start enters the start state and
-// every frame's Update runs the active state's actions.
+// every frame's Update runs the active state's actions; disabled, it resets, and enabled again it starts over.
 using HutongGames.PlayMaker;
 using UnityEngine;
 
@@ -7,6 +7,7 @@ public class PlayMakerFSM : MonoBehaviour
 {
 	[SerializeField]
 	private Fsm fsm = new Fsm();
+	private bool restart;
 
 	public Fsm Fsm
 	{
@@ -35,5 +36,18 @@ public class PlayMakerFSM : MonoBehaviour
 	void Update()
 	{
 		Fsm.Update();
+	}
+
+	void OnDisable()
+	{
+		fsm.Stop();
+		restart = true;
+	}
+
+	void OnEnable()
+	{
+		if (!restart) return;
+		restart = false;
+		Fsm.Restart();
 	}
 }

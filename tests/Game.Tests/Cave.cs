@@ -1,5 +1,7 @@
 using System;
 using System.Reflection;
+using HutongGames.PlayMaker;
+using HutongGames.PlayMaker.Actions;
 using UnityEngine;
 
 namespace Game.Tests
@@ -441,12 +443,21 @@ namespace Game.Tests
 			return prefab.AddComponent<T>();
 		}
 
+		/// <summary>An info text that goes back to the "Texts" pool two seconds after it is spawned.</summary>
 		internal static Transform InfoText(string name)
 		{
 			GameObject prefab = Host.NewPrefab(name);
 			GameObject text = Child(prefab.transform, "Text");
 			text.AddComponent<MeshRenderer>();
 			text.AddComponent<SpriteText>();
+			prefab.AddComponent<InfoTextScript>();
+			PoolDespawnObjectAction despawn = new PoolDespawnObjectAction();
+			despawn.Reset();
+			despawn.poolName = "Texts";
+			despawn.objectToDespawn = new FsmOwnerDefault();
+			PlayMakerFSM fsm = prefab.AddComponent<PlayMakerFSM>();
+			fsm.Fsm.AddState("Shown", new WaitAction(2f)).AddTransition("FINISHED", "Gone");
+			fsm.Fsm.AddState("Gone", despawn);
 			return prefab.transform;
 		}
 

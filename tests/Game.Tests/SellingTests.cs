@@ -106,11 +106,15 @@ namespace Game.Tests
 			Host.Click(first);
 			World.Run(0.1f);
 			Assert.Null(Board());
-			Assert.Equal("You can't sell this!", PoolManager.Pools["Texts"].group.Find("InfoTextSmall(Clone)").GetComponentInChildren<SpriteText>().Text);
+			Transform info = PoolManager.Pools["Texts"].group.Find("InfoTextSmall(Clone)");
+			Assert.Equal("You can't sell this!", info.GetComponentInChildren<SpriteText>().Text);
 			Press(Managers.Gui.sellButton);
 			Assert.False(Managers.Objects.SellingManager.Selling);
 			Assert.False(Managers.Objects.EditManager.InEditMode);
 			Assert.Equal(money + 30, Managers.Player.Money);
+			World.Run(2f);
+			Assert.False(PoolManager.Pools["Texts"].IsSpawned(info));
+			Assert.Equal(Color.black, info.GetComponentsInChildren<SpriteText>(true)[0].renderer.material.color);
 			Assert.Empty(Host.Errors);
 		}
 
