@@ -16,8 +16,6 @@ namespace UnityEngine
 
 	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
 
-	public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
-
 	public sealed class AnimationClip : Object
 	{
 		private readonly float clipLength;

@@ -21,7 +21,6 @@ namespace UnityEngine
 		public float volume = 1f;
 		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
 		private float playingUntil = -1f;
 
 		/// <summary>Playing until the clip's length has passed (in real time), for ever when looping, or until Stop.</summary>

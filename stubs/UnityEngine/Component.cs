@@ -49,15 +49,12 @@ namespace UnityEngine
 		public void BroadcastMessage(string methodName, SendMessageOptions options) { owner.BroadcastMessage(methodName, options); }
 		public void BroadcastMessage(string methodName, object value, SendMessageOptions options) { owner.BroadcastMessage(methodName, value, options); }
 
-		public bool CompareTag(string otherTag) { return owner.CompareTag(otherTag); }
-
 		public Renderer renderer { get { return owner.renderer; } }
 		public Collider collider { get { return owner.collider; } }
 		public Animation animation { get { return owner.animation; } }
 		public AudioSource audio { get { return owner.audio; } }
 		public Rigidbody rigidbody { get { return owner.rigidbody; } }
 		public Camera camera { get { return owner.camera; } }
-		public ParticleEmitter particleEmitter { get { return owner.particleEmitter; } }
 	}
 
 	public class Behaviour : Component

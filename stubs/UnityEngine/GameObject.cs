@@ -70,7 +70,7 @@ namespace UnityEngine
 			foreach (object attr in type.GetCustomAttributes(typeof(RequireComponent), true))
 			{
 				RequireComponent req = (RequireComponent)attr;
-				foreach (Type needed in new Type[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+				foreach (Type needed in new Type[] { req.m_Type0, req.m_Type1 })
 				{
 					if (needed != null && GetComponent(needed) == null) AddComponent(needed);
 				}
@@ -214,8 +214,6 @@ namespace UnityEngine
 			return received;
 		}
 
-		public bool CompareTag(string otherTag) { return tag == otherTag; }
-
 		/// <summary>An active object by name, or by a path such as "/Root/Child" or "Parent/Child".</summary>
 		public static GameObject Find(string name)
 		{
@@ -241,14 +239,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			GameObject[] all = FindGameObjectsWithTag(tag);
-			return all.Length > 0 ? all[0] : null;
-		}
-
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			List<GameObject> found = new List<GameObject>();
@@ -265,6 +255,5 @@ namespace UnityEngine
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
-		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
 	}
 }

@@ -95,14 +95,12 @@ namespace UnityEngine
 		/// <summary>The mouse messages that Unity sends to the object under the cursor.</summary>
 		public static void MouseEnter(GameObject target) { Messages.Send(target, "OnMouseEnter", null); }
 		public static void MouseExit(GameObject target) { Messages.Send(target, "OnMouseExit", null); }
-		public static void MouseDown(GameObject target) { Messages.Send(target, "OnMouseDown", null); }
-		public static void MouseUp(GameObject target) { Messages.Send(target, "OnMouseUp", null); }
 
 		/// <summary>A click on the object: OnMouseDown, then OnMouseUp and OnMouseUpAsButton.</summary>
 		public static void Click(GameObject target)
 		{
-			MouseDown(target);
-			MouseUp(target);
+			Messages.Send(target, "OnMouseDown", null);
+			Messages.Send(target, "OnMouseUp", null);
 			Messages.Send(target, "OnMouseUpAsButton", null);
 		}
 

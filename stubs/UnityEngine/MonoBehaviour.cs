@@ -8,10 +8,6 @@ namespace UnityEngine
 	{
 		internal bool started;
 
-		public bool useGUILayout = true;
-
-		public static void print(object message) { Debug.Log(message); }
-
 		/// <summary>Runs the routine up to its first yield now, and the rest as the frame loop resumes it.</summary>
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
@@ -37,21 +33,7 @@ namespace UnityEngine
 			return co;
 		}
 
-		public void StopCoroutine(string methodName) { Scene.StopCoroutines(this, methodName); }
-
-		public void StopAllCoroutines() { Scene.StopCoroutines(this, null); }
-
-		public void Invoke(string methodName, float time) { Scene.AddInvoke(this, methodName, time, -1f); }
-
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Scene.AddInvoke(this, methodName, time, repeatRate); }
-
-		public void CancelInvoke() { Scene.CancelInvoke(this, null); }
-
-		public void CancelInvoke(string methodName) { Scene.CancelInvoke(this, methodName); }
-
-		public bool IsInvoking() { return Scene.IsInvoking(this, null); }
-
-		public bool IsInvoking(string methodName) { return Scene.IsInvoking(this, methodName); }
+		public void Invoke(string methodName, float time) { Scene.AddInvoke(this, methodName, time); }
 	}
 
 	public class YieldInstruction { }

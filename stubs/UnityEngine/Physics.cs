@@ -23,22 +23,18 @@ namespace UnityEngine
 	public sealed class Rigidbody : Component
 	{
 		public Vector3 velocity = Vector3.zero;
-		public Vector3 angularVelocity = Vector3.zero;
 		public Quaternion rotation = Quaternion.identity;
-		public float mass = 1f;
 		public bool isKinematic;
 		public bool useGravity = true;
 
-		/// <summary>An impulse on the body's mass (no solver moves it).</summary>
+		/// <summary>An impulse on a body of unit mass (no solver moves it).</summary>
 		public void AddForce(Vector3 force)
 		{
-			if (!isKinematic) velocity += force / mass;
+			if (!isKinematic) velocity += force;
 		}
 
-		public void AddTorque(Vector3 torque)
-		{
-			if (!isKinematic) angularVelocity += torque / mass;
-		}
+		/// <summary>Turning is not kept: no solver turns the body.</summary>
+		public void AddTorque(Vector3 torque) { }
 	}
 
 	public static class Physics

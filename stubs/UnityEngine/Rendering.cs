@@ -13,7 +13,7 @@ namespace UnityEngine
 
 	public sealed class Texture2D : Texture
 	{
-		public Texture2D(int width, int height)
+		internal Texture2D(int width, int height)
 		{
 			texWidth = width;
 			texHeight = height;
@@ -69,7 +69,7 @@ namespace UnityEngine
 				foreach (Object o in Scene.FindAll(typeof(Camera)))
 				{
 					Camera c = (Camera)o;
-					if (c.enabled && c.CompareTag("MainCamera")) return c;
+					if (c.enabled && c.tag == "MainCamera") return c;
 				}
 				return null;
 			}

@@ -19,7 +19,6 @@ namespace UnityEngine
 			public MonoBehaviour owner;
 			public string method;
 			public float due;
-			public float repeat;
 			public bool cancelled;
 		}
 
@@ -171,26 +170,9 @@ namespace UnityEngine
 
 		// --- Invoke ---
 
-		internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
+		internal static void AddInvoke(MonoBehaviour owner, string method, float time)
 		{
-			invokes.Add(new InvokeTimer { owner = owner, method = method, due = Time.time + time, repeat = repeat });
-		}
-
-		internal static void CancelInvoke(MonoBehaviour owner, string method)
-		{
-			foreach (InvokeTimer t in invokes)
-			{
-				if (t.owner == (object)owner && (method == null || t.method == method)) t.cancelled = true;
-			}
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			foreach (InvokeTimer t in invokes)
-			{
-				if (!t.cancelled && t.owner == (object)owner && (method == null || t.method == method)) return true;
-			}
-			return false;
+			invokes.Add(new InvokeTimer { owner = owner, method = method, due = Time.time + time });
 		}
 
 		internal static void RunInvokes()
@@ -203,8 +185,7 @@ namespace UnityEngine
 					continue;
 				}
 				if (!t.owner.gameObject.Live || Time.time < t.due) continue;
-				if (t.repeat > 0f) t.due += t.repeat;
-				else t.cancelled = true;
+				t.cancelled = true;
 				Messages.Call(t.owner, t.method);
 			}
 			invokes.RemoveAll(t => t.cancelled);

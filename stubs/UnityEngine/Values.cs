@@ -7,8 +7,8 @@ namespace UnityEngine
 	{
 		public const float PI = (float)Math.PI;
 		public const float Infinity = float.PositiveInfinity;
-		public const float Deg2Rad = PI / 180f;
-		public const float Rad2Deg = 180f / PI;
+		internal const float Deg2Rad = PI / 180f;
+		internal const float Rad2Deg = 180f / PI;
 
 		public static float Abs(float f) { return Math.Abs(f); }
 		public static int Abs(int i) { return Math.Abs(i); }
@@ -25,7 +25,6 @@ namespace UnityEngine
 		public static int RoundToInt(float f) { return (int)Math.Round(f); }
 		public static float Sin(float f) { return (float)Math.Sin(f); }
 		public static float Cos(float f) { return (float)Math.Cos(f); }
-		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
 	}
 
 	public struct Color
@@ -98,7 +97,7 @@ namespace UnityEngine
 		public Vector3 origin { get { return rayOrigin; } }
 		public Vector3 direction { get { return rayDirection; } }
 
-		public Vector3 GetPoint(float distance) { return rayOrigin + rayDirection * distance; }
+		internal Vector3 GetPoint(float distance) { return rayOrigin + rayDirection * distance; }
 	}
 
 	public struct RaycastHit

@@ -8,7 +8,6 @@ namespace UnityEngine
 	public sealed class WWW
 	{
 		private readonly byte[] data;
-		private readonly string failure;
 
 		public WWW(string url)
 		{
@@ -21,14 +20,11 @@ namespace UnityEngine
 			}
 			catch (Exception e)
 			{
-				failure = e.Message;
+				Debug.LogWarning("WWW could not read " + url + ": " + e.Message);
 			}
 		}
 
 		public string url { get; private set; }
-		public bool isDone { get { return true; } }
-		public string error { get { return failure; } }
-		public byte[] bytes { get { return data; } }
 
 		public Texture2D texture
 		{

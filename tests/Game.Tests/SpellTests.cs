@@ -148,10 +148,10 @@ namespace Game.Tests
 			Assert.True(thief.IsOnRun);
 			Assert.False(Managers.Objects.HeroManager.enabled);
 			float left = clock.RemainingTimeToNight();
-			Assert.Single(PoolManager.Pools["Misc"].GetComponentsInChildren<Transform>().Where(t => t.name.StartsWith("smokePlumePrefab")));
+			Assert.Single(PoolManager.Pools["Misc"].GetComponentsInChildren<Transform>(), t => t.name.StartsWith("smokePlumePrefab"));
 			Assert.True(audio.MusicParty.isPlaying);
 			World.Run(2f);
-			Assert.Single(Managers.Objects.SweepingFloor.GetComponentsInChildren<FoodScript>().Where(food => food.name.StartsWith("PartyFood")));
+			Assert.Single(Managers.Objects.SweepingFloor.GetComponentsInChildren<FoodScript>(), food => food.name.StartsWith("PartyFood"));
 			Assert.Equal(0f, audio.Music.volume, 2);
 			Assert.Equal(volume, audio.MusicParty.volume, 2);
 			IncomeCoin[] burst = Coins("SilverCoin").Concat(Coins("GoldCoin")).ToArray();

@@ -173,12 +173,6 @@ public class AutoSpriteBase : SpriteRoot
 		return curAnim;
 	}
 
-	/// <summary>Read by the host.</summary>
-	public bool IsAnimating()
-	{
-		return animating && !paused;
-	}
-
 	void Update()
 	{
 		if (curAnim == null || !animating || paused) return;
@@ -199,8 +193,6 @@ public class PackedSprite : AutoSpriteBase
 /// <summary>Several sprites shown as one: playing an animation shows the child sprite that has it and hides the rest.</summary>
 public class SuperSprite : MonoBehaviour
 {
-	private string curAnimName;
-
 	public void PlayAnim(string name)
 	{
 		AutoSpriteBase player = null;
@@ -214,15 +206,8 @@ public class SuperSprite : MonoBehaviour
 			Debug.LogWarning("The super sprite " + this.name + " has no animation named " + name);
 			return;
 		}
-		curAnimName = name;
 		player.Hide(false);
 		player.PlayAnim(name);
-	}
-
-	/// <summary>Read by the host: the name of the last animation played.</summary>
-	public string GetCurAnimName()
-	{
-		return curAnimName;
 	}
 }
 
@@ -251,15 +236,5 @@ public class SpriteManager : MonoBehaviour
 	{
 		GameObject go = (GameObject)Instantiate(prefab, position, rotation);
 		return AddSprite(go);
-	}
-
-	/// <summary>Read by the host: the live sprites taken in.</summary>
-	public int Count
-	{
-		get
-		{
-			sprites.RemoveAll(s => s == null);
-			return sprites.Count;
-		}
 	}
 }
