@@ -124,8 +124,6 @@ namespace UnityEngine
 
 		public bool Play() { return clip != null && Play(clip.name); }
 
-		public bool Play(PlayMode mode) { return Play(); }
-
 		public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
 
 		public bool Play(string animation, PlayMode mode)

@@ -69,18 +69,33 @@ namespace UnityEngine
 			return copy;
 		}
 
+		/// <summary>A component's state: an engine component's every field, a script's serialized fields.</summary>
 		private static void CopyFields(object source, object target, Dictionary<Object, Object> map)
 		{
-			for (Type t = source.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Component) && t != typeof(Object); t = t.BaseType)
+			foreach (FieldInfo f in DeclaredFields(source.GetType()))
 			{
-				bool engineType = t.Assembly == typeof(Object).Assembly;
-				foreach (FieldInfo f in t.GetFields(Fields))
-				{
-					if (!engineType && !Serialized(f)) continue;
-					object value = Copy(f.GetValue(source), map, 0);
-					if (value == null && !engineType) value = SerializedDefault(f.FieldType);
-					if (value != Skip) f.SetValue(target, value);
-				}
+				bool engineType = f.DeclaringType.Assembly == typeof(Object).Assembly;
+				if (!engineType && !Serialized(f)) continue;
+				object value = Copy(f.GetValue(source), map, 0);
+				if (value == null && !engineType) value = SerializedDefault(f.FieldType);
+				if (value != Skip) f.SetValue(target, value);
+			}
+		}
+
+		/// <summary>The instance fields of the type and its bases, up to (not with) the engine's own base classes.</summary>
+		private static IEnumerable<FieldInfo> DeclaredFields(Type type)
+		{
+			for (Type t = type; t != null && t != typeof(object) && t != typeof(MonoBehaviour) && t != typeof(Component) && t != typeof(Object); t = t.BaseType)
+			{
+				foreach (FieldInfo f in t.GetFields(Fields)) yield return f;
+			}
+		}
+
+		private static IEnumerable<FieldInfo> SerializedFields(Type type)
+		{
+			foreach (FieldInfo f in DeclaredFields(type))
+			{
+				if (Serialized(f)) yield return f;
 			}
 		}
 
@@ -94,12 +109,10 @@ namespace UnityEngine
 			if (type.IsClass && type.IsSerializable && !typeof(Object).IsAssignableFrom(type) && !typeof(Delegate).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null)
 			{
 				object o = Activator.CreateInstance(type);
-				for (Type t = type; t != null && t != typeof(object) && depth < 7; t = t.BaseType)
+				if (depth >= 7) return o;
+				foreach (FieldInfo f in SerializedFields(type))
 				{
-					foreach (FieldInfo f in t.GetFields(Fields))
-					{
-						if (Serialized(f) && f.GetValue(o) == null) f.SetValue(o, SerializedDefault(f.FieldType, depth + 1));
-					}
+					if (f.GetValue(o) == null) f.SetValue(o, SerializedDefault(f.FieldType, depth + 1));
 				}
 				return o;
 			}
@@ -113,12 +126,9 @@ namespace UnityEngine
 			foreach (Component c in go.components)
 			{
 				if (c.GetType().Assembly == typeof(Object).Assembly) continue;
-				for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
+				foreach (FieldInfo f in SerializedFields(c.GetType()))
 				{
-					foreach (FieldInfo f in t.GetFields(Fields))
-					{
-						if (Serialized(f) && f.GetValue(c) == null) f.SetValue(c, SerializedDefault(f.FieldType));
-					}
+					if (f.GetValue(c) == null) f.SetValue(c, SerializedDefault(f.FieldType));
 				}
 			}
 			if (!children) return;
@@ -168,14 +178,10 @@ namespace UnityEngine
 			if (type.IsValueType && type.Assembly == typeof(Object).Assembly) return value;
 			if (!type.IsSerializable || typeof(Delegate).IsAssignableFrom(type) || type.Namespace == "System.Collections" || (type.Namespace ?? "").StartsWith("System.Collections.")) return Skip;
 			object copy = type.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(type) : RuntimeHelpers.GetUninitializedObject(type);
-			for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
+			foreach (FieldInfo f in SerializedFields(type))
 			{
-				foreach (FieldInfo f in t.GetFields(Fields))
-				{
-					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false))) continue;
-					object v = Copy(f.GetValue(value), map, depth + 1);
-					if (v != Skip) f.SetValue(copy, v);
-				}
+				object v = Copy(f.GetValue(value), map, depth + 1);
+				if (v != Skip) f.SetValue(copy, v);
 			}
 			return copy;
 		}

@@ -107,15 +107,7 @@ namespace UnityEngine
 			return null;
 		}
 
-		public T[] GetComponents<T>() where T : class
-		{
-			List<T> found = new List<T>();
-			foreach (Component c in components)
-			{
-				if (!c.destroyed && c is T) found.Add(c as T);
-			}
-			return found.ToArray();
-		}
+		public T[] GetComponents<T>() where T : class { return Array.ConvertAll(GetComponents(typeof(T)), c => c as T); }
 
 		public Component[] GetComponents(Type type)
 		{
@@ -149,9 +141,7 @@ namespace UnityEngine
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : class
 		{
-			List<T> found = new List<T>();
-			foreach (Component c in GetComponentsInChildren(typeof(T), includeInactive)) found.Add(c as T);
-			return found.ToArray();
+			return Array.ConvertAll(GetComponentsInChildren(typeof(T), includeInactive), c => c as T);
 		}
 
 		public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }

@@ -124,10 +124,8 @@ namespace UnityEngine
 		public static void Step(float deltaTime)
 		{
 			Time.Advance(deltaTime);
-			Input.keysDown.Clear();
 			foreach (string k in pendingKeys) Input.keysDown.Add(k);
 			pendingKeys.Clear();
-			GUI.clicked.Clear();
 			foreach (string b in pendingGuiClicks) GUI.clicked.Add(b);
 			pendingGuiClicks.Clear();
 

@@ -11,7 +11,7 @@ namespace UnityEngine
 		/// <summary>Runs the routine up to its first yield now, and the rest as the frame loop resumes it.</summary>
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
-			Coroutine co = new Coroutine(this, routine, null);
+			Coroutine co = new Coroutine(this, routine);
 			Scene.StartCoroutine(co);
 			return co;
 		}
@@ -27,10 +27,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
 				return null;
 			}
-			IEnumerator routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new object[] { value } : null);
-			Coroutine co = new Coroutine(this, routine, methodName);
-			Scene.StartCoroutine(co);
-			return co;
+			return StartCoroutine((IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new object[] { value } : null));
 		}
 
 		public void Invoke(string methodName, float time) { Scene.AddInvoke(this, methodName, time); }
@@ -43,17 +40,15 @@ namespace UnityEngine
 	{
 		internal readonly MonoBehaviour owner;
 		internal readonly IEnumerator routine;
-		internal readonly string methodName;
 		internal bool done;
 		internal int resumeFrame;
 		internal float resumeAt;
 		internal Coroutine waitingOn;
 
-		internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			this.owner = owner;
 			this.routine = routine;
-			this.methodName = methodName;
 		}
 	}
 

@@ -25,13 +25,6 @@ namespace UnityEngine
 		public Color color = Color.white;
 		public Texture mainTexture;
 
-		public Material() { }
-
-		public Material(Material source)
-		{
-			color = source.color;
-			mainTexture = source.mainTexture;
-		}
 	}
 
 	public class Renderer : Component
@@ -59,7 +52,6 @@ namespace UnityEngine
 	{
 		public float orthographicSize = 100f;
 		public float nearClipPlane = 0.3f;
-		public bool orthographic;
 
 		/// <summary>The first enabled camera tagged MainCamera.</summary>
 		public static Camera main

@@ -19,7 +19,6 @@ namespace UnityEngine
 			public MonoBehaviour owner;
 			public string method;
 			public float due;
-			public bool cancelled;
 		}
 
 		/// <summary>While a scene is being built, Awake waits until the whole scene is there (see Load).</summary>
@@ -152,11 +151,11 @@ namespace UnityEngine
 			coroutines.RemoveAll(c => c.done);
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner, string methodName)
+		internal static void StopCoroutines(MonoBehaviour owner)
 		{
 			foreach (Coroutine co in coroutines)
 			{
-				if (co.owner == (object)owner && (methodName == null || co.methodName == methodName)) co.done = true;
+				if (co.owner == (object)owner) co.done = true;
 			}
 		}
 
@@ -179,16 +178,16 @@ namespace UnityEngine
 		{
 			foreach (InvokeTimer t in invokes.ToArray())
 			{
-				if (t.cancelled || t.owner.destroyed)
+				if (t.owner.destroyed)
 				{
-					t.cancelled = true;
-					continue;
+					invokes.Remove(t);
 				}
-				if (!t.owner.gameObject.Live || Time.time < t.due) continue;
-				t.cancelled = true;
-				Messages.Call(t.owner, t.method);
+				else if (t.owner.gameObject.Live && Time.time >= t.due)
+				{
+					invokes.Remove(t);
+					Messages.Call(t.owner, t.method);
+				}
 			}
-			invokes.RemoveAll(t => t.cancelled);
 		}
 
 		// --- Destroy ---
@@ -244,7 +243,7 @@ namespace UnityEngine
 				Messages.Call(mb, "OnDestroy");
 			}
 			c.destroyed = true;
-			if (mb != null) StopCoroutines(mb, null);
+			if (mb != null) StopCoroutines(mb);
 		}
 
 		/// <summary>Destroys every object not kept by DontDestroyOnLoad (or every object when all is true).</summary>
@@ -312,12 +311,12 @@ namespace UnityEngine
 	/// <summary>Finds and calls the game's message methods by name, at any access level, as Unity does.</summary>
 	internal static class Messages
 	{
-		private static readonly Dictionary<string, MethodInfo> cache = new Dictionary<string, MethodInfo>();
+		private static readonly Dictionary<(Type, string, int), MethodInfo> cache = new Dictionary<(Type, string, int), MethodInfo>();
 		private const BindingFlags All = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
 		internal static MethodInfo FindMethod(Type type, string name, int parameters)
 		{
-			string key = type.AssemblyQualifiedName + ":" + name + ":" + parameters;
+			(Type, string, int) key = (type, name, parameters);
 			MethodInfo found;
 			if (cache.TryGetValue(key, out found)) return found;
 			for (Type t = type; t != null && found == null; t = t.BaseType)
@@ -369,7 +368,7 @@ namespace UnityEngine
 			}
 			IEnumerator routine = result as IEnumerator;
 			MonoBehaviour mb = c as MonoBehaviour;
-			if (routine != null && mb != null) Scene.StartCoroutine(new Coroutine(mb, routine, name));
+			if (routine != null && mb != null) Scene.StartCoroutine(new Coroutine(mb, routine));
 			return true;
 		}
 
