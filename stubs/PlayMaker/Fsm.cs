@@ -152,15 +152,9 @@ namespace HutongGames.PlayMaker
 		/// start enters the start state again.</summary>
 		internal void Stop()
 		{
-			FsmState old = active;
-			active = null;
 			started = false;
 			stopped = true;
-			if (old == null) return;
-			foreach (FsmStateAction action in old.actions)
-			{
-				action.OnExit();
-			}
+			Exit();
 		}
 
 		internal void Restart()
@@ -194,14 +188,21 @@ namespace HutongGames.PlayMaker
 					Debug.LogError("FSM has no state " + transition.toState);
 					return;
 				}
-				FsmState old = active;
-				active = null;
-				foreach (FsmStateAction action in old.actions)
-				{
-					action.OnExit();
-				}
+				Exit();
 				Enter(target);
 				return;
+			}
+		}
+
+		/// <summary>Leaves the active state: no state is active while its actions get OnExit.</summary>
+		private void Exit()
+		{
+			FsmState old = active;
+			active = null;
+			if (old == null) return;
+			foreach (FsmStateAction action in old.actions)
+			{
+				action.OnExit();
 			}
 		}
 

@@ -70,58 +70,43 @@ namespace HutongGames.PlayMaker
 		}
 	}
 
+	/// <summary>A variable holding one value of its type.</summary>
 	[Serializable]
-	public class FsmFloat : NamedVariable
+	public abstract class NamedVariable<T> : NamedVariable
 	{
 		[SerializeField]
-		private float value;
+		private T value;
 
-		public float Value { get { return value; } set { this.value = value; } }
+		public T Value { get { return value; } set { this.value = value; } }
+	}
 
+	[Serializable]
+	public class FsmFloat : NamedVariable<float>
+	{
 		public static implicit operator FsmFloat(float value) { return new FsmFloat { Value = value }; }
 	}
 
 	[Serializable]
-	public class FsmInt : NamedVariable
+	public class FsmInt : NamedVariable<int>
 	{
-		[SerializeField]
-		private int value;
-
-		public int Value { get { return value; } set { this.value = value; } }
-
 		public static implicit operator FsmInt(int value) { return new FsmInt { Value = value }; }
 	}
 
 	[Serializable]
-	public class FsmBool : NamedVariable
+	public class FsmBool : NamedVariable<bool>
 	{
-		[SerializeField]
-		private bool value;
-
-		public bool Value { get { return value; } set { this.value = value; } }
-
 		public static implicit operator FsmBool(bool value) { return new FsmBool { Value = value }; }
 	}
 
 	[Serializable]
-	public class FsmVector3 : NamedVariable
+	public class FsmVector3 : NamedVariable<Vector3>
 	{
-		[SerializeField]
-		private Vector3 value;
-
-		public Vector3 Value { get { return value; } set { this.value = value; } }
-
 		public static implicit operator FsmVector3(Vector3 value) { return new FsmVector3 { Value = value }; }
 	}
 
 	[Serializable]
-	public class FsmGameObject : NamedVariable
+	public class FsmGameObject : NamedVariable<GameObject>
 	{
-		[SerializeField]
-		private GameObject value;
-
-		public GameObject Value { get { return value; } set { this.value = value; } }
-
 		public static implicit operator FsmGameObject(GameObject value) { return new FsmGameObject { Value = value }; }
 	}
 

@@ -182,7 +182,11 @@ public class GameDataSaver : MonoBehaviour
 		else if (type == typeof(float)) PlayerPrefs.SetFloat(key, (float)value);
 		else if (type == typeof(string)) PlayerPrefs.SetString(key, (string)value);
 		else if (type == typeof(bool)) PlayerPrefs.SetInt(key, (bool)value ? 1 : 0);
-		else if (type == typeof(Vector3)) PlayerPrefs.SetString(key, VectorText((Vector3)value));
+		else if (type == typeof(Vector3))
+		{
+			Vector3 v = (Vector3)value;
+			PlayerPrefs.SetString(key, FloatsText(v.x, v.y, v.z));
+		}
 		else PlayerPrefs.SetInt(key, Convert.ToInt32(value));
 	}
 
@@ -230,15 +234,20 @@ public class GameDataSaver : MonoBehaviour
 		return type.IsEnum ? Enum.ToObject(type, number) : (object)number;
 	}
 
-	/// <summary>"x;y;z", exact.</summary>
-	internal static string VectorText(Vector3 v)
+	/// <summary>The numbers, exact, with ';' between them ("x;y;z" for a vector).</summary>
+	internal static string FloatsText(params float[] values)
 	{
-		return Number(typeof(float), v.x) + ";" + Number(typeof(float), v.y) + ";" + Number(typeof(float), v.z);
+		return string.Join(";", Array.ConvertAll(values, v => Number(typeof(float), v)));
+	}
+
+	internal static float[] ParseFloats(string text)
+	{
+		return Array.ConvertAll(text.Split(';'), part => (float)Parse(typeof(float), part));
 	}
 
 	internal static Vector3 ParseVector(string text)
 	{
-		string[] parts = text.Split(';');
-		return new Vector3((float)Parse(typeof(float), parts[0]), (float)Parse(typeof(float), parts[1]), (float)Parse(typeof(float), parts[2]));
+		float[] f = ParseFloats(text);
+		return new Vector3(f[0], f[1], f[2]);
 	}
 }

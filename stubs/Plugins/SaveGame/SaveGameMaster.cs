@@ -131,11 +131,11 @@ public class SaveGameMaster : MonoBehaviour
 			Transform t = saved[j].transform;
 			string key = prefix + j + ".";
 			PlayerPrefs.SetString(key + "ID", PathOf(t));
-			PlayerPrefs.SetString(key + "Position", GameDataSaver.VectorText(t.localPosition));
+			Vector3 p = t.localPosition, s = t.localScale;
 			Quaternion r = t.localRotation;
-			PlayerPrefs.SetString(key + "Rotation", GameDataSaver.VectorText(new Vector3(r.x, r.y, r.z)) + ";"
-				+ r.w.ToString("R", System.Globalization.CultureInfo.InvariantCulture));
-			PlayerPrefs.SetString(key + "Scale", GameDataSaver.VectorText(t.localScale));
+			PlayerPrefs.SetString(key + "Position", GameDataSaver.FloatsText(p.x, p.y, p.z));
+			PlayerPrefs.SetString(key + "Rotation", GameDataSaver.FloatsText(r.x, r.y, r.z, r.w));
+			PlayerPrefs.SetString(key + "Scale", GameDataSaver.FloatsText(s.x, s.y, s.z));
 			PlayerPrefs.SetInt(key + "Active", saved[j].active ? 1 : 0);
 			savers[j].WriteValues(key, saved);
 		}
@@ -198,8 +198,8 @@ public class SaveGameMaster : MonoBehaviour
 			string parentPath = ParentPath(ids[j]);
 			if (PathOf(t.parent) != parentPath) t.parent = FindPath(parentPath);
 			t.localPosition = GameDataSaver.ParseVector(PlayerPrefs.GetString(key + "Position"));
-			string[] r = PlayerPrefs.GetString(key + "Rotation").Split(';');
-			t.localRotation = new Quaternion(Parse(r[0]), Parse(r[1]), Parse(r[2]), Parse(r[3]));
+			float[] r = GameDataSaver.ParseFloats(PlayerPrefs.GetString(key + "Rotation"));
+			t.localRotation = new Quaternion(r[0], r[1], r[2], r[3]);
 			t.localScale = GameDataSaver.ParseVector(PlayerPrefs.GetString(key + "Scale"));
 			loaded[j].GetComponent<GameDataSaver>().ReadValues(key, loaded);
 		}
@@ -260,11 +260,6 @@ public class SaveGameMaster : MonoBehaviour
 	private static int Depth(string path)
 	{
 		return path.Split('/').Length;
-	}
-
-	private static float Parse(string text)
-	{
-		return float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
 	}
 
 	private static void DeleteSlot(string profile, int slot)
