@@ -60,36 +60,22 @@ public class CreatureManager : MonoBehaviour
 	{
 		if (creature is FrogCoordinator)
 		{
-			FrogCoordinator frog = (FrogCoordinator)creature;
-			if (!frogs.Contains(frog))
+			if (AddOnce(frogs, (FrogCoordinator)creature) && FrogRegisteredEvent != null)
 			{
-				frogs.Add(frog);
-				if (FrogRegisteredEvent != null)
-				{
-					FrogRegisteredEvent(frog);
-				}
+				FrogRegisteredEvent(creature);
 			}
 		}
 		else if (creature is GnomeCoordinator)
 		{
-			if (!gnomes.Contains((GnomeCoordinator)creature))
-			{
-				gnomes.Add((GnomeCoordinator)creature);
-			}
+			AddOnce(gnomes, (GnomeCoordinator)creature);
 		}
 		else if (creature is GremlinCoordinator)
 		{
-			if (!gremlins.Contains((GremlinCoordinator)creature))
-			{
-				gremlins.Add((GremlinCoordinator)creature);
-			}
+			AddOnce(gremlins, (GremlinCoordinator)creature);
 		}
 		else if (creature is TrollCoordinator)
 		{
-			if (!trolls.Contains((TrollCoordinator)creature))
-			{
-				trolls.Add((TrollCoordinator)creature);
-			}
+			AddOnce(trolls, (TrollCoordinator)creature);
 		}
 		else
 		{
@@ -105,10 +91,9 @@ public class CreatureManager : MonoBehaviour
 	{
 		if (creature is FrogCoordinator)
 		{
-			FrogCoordinator frog = (FrogCoordinator)creature;
-			if (frogs.Remove(frog) && FrogUnregisteredEvent != null)
+			if (frogs.Remove((FrogCoordinator)creature) && FrogUnregisteredEvent != null)
 			{
-				FrogUnregisteredEvent(frog);
+				FrogUnregisteredEvent(creature);
 			}
 		}
 		else if (creature is GnomeCoordinator)
@@ -127,10 +112,20 @@ public class CreatureManager : MonoBehaviour
 
 	public void RegisterWhispNest(WhispNest nest)
 	{
-		if (!whispNests.Contains(nest))
+		AddOnce(whispNests, nest);
+	}
+
+	/// <summary>
+	/// Adds the item unless the list has it already; returns whether it was added.
+	/// </summary>
+	private static bool AddOnce<T>(IList<T> list, T item)
+	{
+		if (list.Contains(item))
 		{
-			whispNests.Add(nest);
+			return false;
 		}
+		list.Add(item);
+		return true;
 	}
 
 	public void UnregisterWhispNest(WhispNest nest)
@@ -247,23 +242,10 @@ public class CreatureManager : MonoBehaviour
 	/// </summary>
 	private IList<AbstractCreatureCoordinator> GetAllCreatures()
 	{
-		List<AbstractCreatureCoordinator> creatures = new List<AbstractCreatureCoordinator>();
-		foreach (FrogCoordinator frog in frogs)
-		{
-			creatures.Add(frog);
-		}
-		foreach (GnomeCoordinator gnome in gnomes)
-		{
-			creatures.Add(gnome);
-		}
-		foreach (GremlinCoordinator gremlin in gremlins)
-		{
-			creatures.Add(gremlin);
-		}
-		foreach (TrollCoordinator troll in trolls)
-		{
-			creatures.Add(troll);
-		}
+		List<AbstractCreatureCoordinator> creatures = new List<AbstractCreatureCoordinator>(frogs);
+		creatures.AddRange(gnomes);
+		creatures.AddRange(gremlins);
+		creatures.AddRange(trolls);
 		return creatures;
 	}
 }

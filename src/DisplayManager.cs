@@ -34,19 +34,23 @@ public class DisplayManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The smallest and largest x and z of the area's four corners in the world. The corners are
-	/// built as Area builds its points: center plus half sizes along the axes, through its transform.
+	/// The smallest and largest x and z of the area's four corners in the world, which follow from
+	/// the middles of its edges that Area gives: a corner is one edge's middle moved as far as the
+	/// other edge's middle lies from the centre.
 	/// </summary>
 	private void GetBoundsXZ(Area area, out Vector3 min, out Vector3 max)
 	{
-		Vector3 halfU = area.axisU * (area.sizeU / 2);
-		Vector3 halfV = area.axisV * (area.sizeV / 2);
+		Vector3 left = area.GetLeftPoint();
+		Vector3 right = area.GetRightPoint();
+		Vector3 top = area.GetTopPoint();
+		Vector3 bottom = area.GetBottomPoint();
+		Vector3 middle = (left + right) / 2;
 		Vector3[] corners = new Vector3[]
 		{
-			area.transform.TransformPoint(area.center - halfU - halfV),
-			area.transform.TransformPoint(area.center + halfU - halfV),
-			area.transform.TransformPoint(area.center - halfU + halfV),
-			area.transform.TransformPoint(area.center + halfU + halfV)
+			left + bottom - middle,
+			right + bottom - middle,
+			left + top - middle,
+			right + top - middle
 		};
 
 		min = corners[0];
