@@ -18,13 +18,6 @@ namespace Game.Tests
 			return () => count;
 		}
 
-		private static void NextDay(Cave c)
-		{
-			c.StartDay();
-			EZHost.Click(c.StartNightButton.GetComponent<UIButton>());
-			World.Run(0.1f);
-		}
-
 		/// <summary>Each night without a dragon's death counts; crossing the threshold earns it once, and a dragon
 		/// starving starts the count again without its earning it twice. The per-night counters start again each night,
 		/// but earn once.</summary>
@@ -45,10 +38,10 @@ namespace Game.Tests
 			achievements.GemsUsedInNight = 40;
 			achievements.MoneyEarnedInNight = 40;
 
-			NextDay(c);
+			c.DayAndNight();
 			Assert.Equal(0, achievements.GemsUsedInNight + achievements.MoneyEarnedInNight);
 			Assert.Equal(0, earned());
-			NextDay(c);
+			c.DayAndNight();
 			Assert.Equal(2, achievements.NoDragonDeathInDays);
 			Assert.Equal(1, earned());
 			Assert.True(achievements.AchievementNoDragonDeathAlreadyEarned);
@@ -64,8 +57,8 @@ namespace Game.Tests
 			rack.FillRackFull();
 			EZHost.Click(c.StartNightButton.GetComponent<UIButton>());
 			World.Run(0.1f);
-			NextDay(c);
-			NextDay(c);
+			c.DayAndNight();
+			c.DayAndNight();
 			achievements.GemsUsedInNight = 40;
 			Assert.Equal(2, achievements.NoDragonDeathInDays);
 			Assert.Equal(1, earned());

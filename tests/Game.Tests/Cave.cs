@@ -600,19 +600,11 @@ namespace Game.Tests
 				return null;
 			}
 			GameObject go = Child(parent, name);
-			if (type == typeof(GameObject))
-			{
-				return go;
-			}
-			if (type == typeof(Transform))
-			{
-				return go.transform;
-			}
 			if (typeof(AutoSpriteControlBase).IsAssignableFrom(type))
 			{
 				go.AddComponent<BoxCollider>();
 			}
-			Component c = go.AddComponent(type);
+			object c = Holding(go, type);
 			AudioSource source = c as AudioSource;
 			if (source != null)
 			{
@@ -623,6 +615,17 @@ namespace Game.Tests
 				Fill((MonoBehaviour)c, depth - 1);
 			}
 			return c;
+		}
+
+		/// <summary>What a field of that type takes from the object: the object itself, its transform, or a new
+		/// component of the type.</summary>
+		private static object Holding(GameObject go, Type type)
+		{
+			if (type == typeof(GameObject))
+			{
+				return go;
+			}
+			return type == typeof(Transform) ? go.transform : go.AddComponent(type);
 		}
 
 		private GameObject[] SavedPrefabs()
@@ -648,19 +651,7 @@ namespace Game.Tests
 				{
 					continue;
 				}
-				GameObject prefab = Host.NewPrefab(field.Name);
-				if (field.FieldType == typeof(GameObject))
-				{
-					field.SetValue(prefabs, prefab);
-				}
-				else if (field.FieldType == typeof(Transform))
-				{
-					field.SetValue(prefabs, prefab.transform);
-				}
-				else
-				{
-					field.SetValue(prefabs, prefab.AddComponent(field.FieldType));
-				}
+				field.SetValue(prefabs, Holding(Host.NewPrefab(field.Name), field.FieldType));
 			}
 		}
 	}

@@ -9,9 +9,14 @@ namespace Game.Tests
 	{
 		public static string PrefsFile { get; private set; }
 
+		/// <summary>An empty world, its PlayerPrefs in a new file (the last test's file is removed).</summary>
 		public static void Fresh()
 		{
 			Host.Quiet = true;
+			if (PrefsFile != null)
+			{
+				File.Delete(PrefsFile);
+			}
 			PrefsFile = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N") + ".prefs");
 			Host.Reset(PrefsFile);
 			UnityEngine.Random.seed = 1;
