@@ -57,7 +57,7 @@ public abstract class AbstractQuest : MonoBehaviour {
 	
 	public void QuestStarted() {
 		// Reports 0 before the subclass starts, which hides the previous quest's complete button.
-		QuestProgressChanged(0);
+		TriggerQuestProgressChanged(0);
 		
 		OnQuestStarted();
 	}
