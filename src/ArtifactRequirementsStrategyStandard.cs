@@ -198,7 +198,7 @@ public class ArtifactRequirementsStrategyStandard : AbstractArtifactRequirements
 		}
 		else if(gemTypesLvl > 2){
 			int tmpLvlGems = lvlGems - lvlTop1GemCount;
-			float tmpLvlTop2GemCount = tmpLvlGems * ((float)top2GemCount / top1Top2Sum);
+			float tmpLvlTop2GemCount = tmpLvlGems * ((float)top2GemCount / (top1Top2Sum - top1GemCount));
 			lvlTop2GemCount = ComputeGemCount(tmpLvlGems, tmpLvlTop2GemCount, gemTypesRandomness);
 		}
 		
@@ -207,7 +207,7 @@ public class ArtifactRequirementsStrategyStandard : AbstractArtifactRequirements
 		}
 		else if(gemTypesLvl > 3){
 			int tmpLvlGems = lvlGems - lvlTop1GemCount - lvlTop2GemCount;
-			float tmpLvlTop3GemCount = tmpLvlGems * ((float)top3GemCount / top1Top2Sum);
+			float tmpLvlTop3GemCount = tmpLvlGems * ((float)top3GemCount / (top1Top2Sum - top1GemCount - top2GemCount));
 			lvlTop3GemCount = ComputeGemCount(tmpLvlGems, tmpLvlTop3GemCount, gemTypesRandomness);
 		}
 		

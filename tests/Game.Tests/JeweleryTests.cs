@@ -497,14 +497,14 @@ namespace Game.Tests
 			place.BuyPattern();
 			Artifact artifact = place.ArtifactScript;
 			Assert.Equal(Gems, artifact.ActualRequirements.gems);
-			Assert.Equal(new[] { 3, 1, 2 }, artifact.ActualRequirements.counts);
-			Assert.Equal(3 * 4 + 1 * 5 + 2 * 6, artifact.Price);
+			Assert.Equal(new[] { 3, 2, 1 }, artifact.ActualRequirements.counts);
+			Assert.Equal(3 * 4 + 2 * 5 + 1 * 6, artifact.Price);
 
 			handler.RestrictGem(GEM_TYPE.GEM_1A);
 			Fill(place);
 			place.UpgradeArtifact();
 			Assert.Equal(new[] { GEM_TYPE.GEM_2A, GEM_TYPE.GEM_3A }, artifact.ActualRequirements.gems);
-			Assert.Equal(new[] { 7, 2 }, artifact.ActualRequirements.counts);
+			Assert.Equal(new[] { 6, 3 }, artifact.ActualRequirements.counts);
 			Assert.Empty(Host.Errors);
 		}
 
