@@ -49,6 +49,8 @@ public class AudioMMManager : MonoBehaviour {
 
 	public void StartPlayingMusic () {
 		playing = true;
+		// A loop still waiting out its clip would run on beside the new one.
+		StopAllCoroutines();
 		StartCoroutine(StartPlayingMusicCoroutine());
 	}
 	

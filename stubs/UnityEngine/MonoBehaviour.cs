@@ -30,6 +30,8 @@ namespace UnityEngine
 			return StartCoroutine((IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new object[] { value } : null));
 		}
 
+		public void StopAllCoroutines() { Scene.StopCoroutines(this); }
+
 		public void Invoke(string methodName, float time) { Scene.AddInvoke(this, methodName, time); }
 	}
 
