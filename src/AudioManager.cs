@@ -161,6 +161,8 @@ public class AudioManager : MonoBehaviour
     public void StartPlayingMusic()
     {
         playing = true;
+        // A loop still waiting out its clip would run on beside the new one.
+        StopAllCoroutines();
         StartCoroutine(StartPlayingMusicCoroutine());
     }
 
