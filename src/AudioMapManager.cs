@@ -56,6 +56,8 @@ public class AudioMapManager : MonoBehaviour {
 	
 	public void StartPlayingMusic() {
 		playing = true;
+		// A loop still waiting out its clip would run on beside the new one.
+		StopAllCoroutines();
 		StartCoroutine(StartPlayingMusicCoroutine());	
 	}
 	
