@@ -9,6 +9,7 @@ public class BuyFrogButton : BuyPopulationButton
 	{		
 		tabButton.Locked = !Managers.Player.FrogEnabled;
 		Managers.Player.PopulationChanged += PopulationChanged;
+		PopulationChanged();
 	}
 	
 	void PopulationChanged()
