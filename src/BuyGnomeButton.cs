@@ -9,6 +9,7 @@ public class BuyGnomeButton : BuyPopulationButton
 	{
 		tabButton.Locked = !Managers.Player.GnomeEnabled;
 		Managers.Player.PopulationChanged += PopulationChanged;
+		PopulationChanged();
 	}
 	
 	void PopulationChanged()
