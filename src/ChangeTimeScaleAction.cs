@@ -15,6 +15,7 @@ public class ChangeTimeScaleAction : AbstractAction
 	{
 		floatChanger = new GradualFloatChanger();
 		floatChanger.GradualChangeSpeed = gradualChangeSpeed;
+		floatChanger.RealTime = true;
 	}
 	
 	protected override void DoTriggerOn ()
@@ -50,8 +51,7 @@ public class ChangeTimeScaleAction : AbstractAction
 	{
 		if( inProgress )
 		{
-			// The ramp advances by scaled frame time, so it moves more slowly as the time scale it
-			// sets gets lower.
+			// The ramp runs on real time, so it keeps its pace whatever time scale it sets.
 			floatChanger.Update( Time.deltaTime );
 			Time.timeScale = floatChanger.ActualValue;
 			// Updates stop once the changer reports it has finished.

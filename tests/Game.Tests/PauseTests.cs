@@ -105,8 +105,8 @@ namespace Game.Tests
 			return button;
 		}
 
-		[Fact]
-		public void APauserSendsItsTriggerOnlyWhenItsStateChanges()
+		/// <summary>A pauser whose trigger stops time, at once or gradually.</summary>
+		private static Pauser NewPauser(bool gradually)
 		{
 			World.Fresh();
 			Pauser pauser = null;
@@ -114,11 +114,17 @@ namespace Game.Tests
 			{
 				GameObject go = new GameObject("Pauser");
 				go.AddComponent<ManualTrigger>();
-				go.AddComponent<ChangeTimeScaleAction>().changedValue = 0f;
+				go.AddComponent<ChangeTimeScaleAction>().changeGradually = gradually;
 				pauser = go.AddComponent<Pauser>();
 			});
 			Host.Step(0.02f);
+			return pauser;
+		}
 
+		[Fact]
+		public void APauserSendsItsTriggerOnlyWhenItsStateChanges()
+		{
+			Pauser pauser = NewPauser(false);
 			pauser.Paused = true;
 			Assert.Equal(0f, Time.timeScale);
 			Time.timeScale = 0.5f;
@@ -130,6 +136,18 @@ namespace Game.Tests
 			Time.timeScale = 0.5f;
 			pauser.Paused = false;
 			Assert.Equal(0.5f, Time.timeScale);
+		}
+
+		[Fact]
+		public void AGradualPauseStopsTimeAndItsEndBringsTimeBack()
+		{
+			Pauser pauser = NewPauser(true);
+			pauser.Paused = true;
+			World.Run(1.5f);
+			Assert.Equal(0f, Time.timeScale);
+			pauser.Paused = false;
+			World.Run(1.5f);
+			Assert.Equal(1f, Time.timeScale);
 		}
 	}
 }
