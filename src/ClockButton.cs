@@ -128,6 +128,7 @@ public class ClockButton : MonoBehaviour
         okButton.GetComponent<ObjectClickedScript>().ObjectClicked += OKClickedChest;
         cancelButton.GetComponent<ObjectClickedScript>().ObjectClicked += CancelClickedChest;
         // Swapping away from the cave closes this dialog.
+        Managers.Objects.CaveJewelerySwapManager.Swap -= Swap;
         Managers.Objects.CaveJewelerySwapManager.Swap += Swap;
 
         // sounds of buttons
@@ -138,12 +139,14 @@ public class ClockButton : MonoBehaviour
     }
     private void OKClickedChest()
     {
+        Managers.Objects.CaveJewelerySwapManager.Swap -= Swap;
         Managers.Gui.EnableNightGUI();
         Destroy(chestsWarning);
         Managers.Objects.CaveGameManager.StartDay();
     }
     private void CancelClickedChest()
     {
+        Managers.Objects.CaveJewelerySwapManager.Swap -= Swap;
         Managers.Gui.EnableNightGUI();
         Destroy(chestsWarning);
     }
