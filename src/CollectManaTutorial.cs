@@ -97,6 +97,7 @@ public class CollectManaTutorial : SavableTutorial
 		// Done is set.
 		manasLeftToSpot--;
 		if (manasLeftToSpot <= 0) {
+			pauser.Paused = false;
 			DisableMe();
             Done = true;
 		}

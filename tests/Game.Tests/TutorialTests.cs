@@ -575,16 +575,18 @@ namespace Game.Tests
 		public void TheManaArrowMarksAFrogsManaBallAndPausesTheGameTillTheBallIsCollected()
 		{
 			Pauser pauser = null;
+			CollectManaTutorial step = null;
 			Cave c = LongDays(delegate(Cave cave)
 			{
-				CollectManaTutorial step = Step<CollectManaTutorial>(cave, "Mana");
+				step = Step<CollectManaTutorial>(cave, "Mana");
 				step.arrowOffset = new Vector3(1, 0, 0);
+				step.numberOfManaToPause = 2;
 				pauser = Pauser(step);
 				GameObject ball = Host.NewPrefab("ManaBall");
 				ball.AddComponent<ManaBallCollectable>().fsm = ball.AddComponent<PlayMakerFSM>();
 				cave.ManagersObject.GetComponent<PrefabManager>().manaBallCollectablePrefab = ball.transform;
 			});
-			Creatures.Place(Creatures.Frog(), new Vector3(0, 0, -2));
+			FrogCoordinator frog = Creatures.Place(Creatures.Frog(), new Vector3(0, 0, -2));
 			Creatures.FloorGem(new Vector3(4, 0, -2));
 			Creatures.FloorGem(new Vector3(-5, 0, -2));
 			c.Game.StartDay();
@@ -597,6 +599,11 @@ namespace Game.Tests
 			mana.SendMessage("TriggerManaBallCollected");
 			World.Run(0.1f);
 			Assert.Null(GameObject.Find("ManaArrow(Clone)"));
+			Assert.False(pauser.Paused);
+
+			// The next ball (as the frog's graph makes one) ends the step, and the pause that it set with it.
+			frog.SendMessage("MakeMana");
+			Assert.True(step.done);
 			Assert.False(pauser.Paused);
 			Assert.Empty(Host.Errors);
 		}
