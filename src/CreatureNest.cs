@@ -97,9 +97,8 @@ public class CreatureNest : MonoBehaviour
         // Detaching removes the nest from the CreatureNests group.
         transform.parent = null;
 
-        // Reads Creature again outside the null check, so selling a nest with no creature throws
-        // here.
-        AbstractCreatureCoordinator creature = Creature.GetComponent<AbstractCreatureCoordinator>();
+        // Reads Creature again; a nest with no creature yields a null coordinator.
+        AbstractCreatureCoordinator creature = Creature != null ? Creature.GetComponent<AbstractCreatureCoordinator>() : null;
         // Population drops for any non-gnome, and for a gnome only while other gnomes remain after
         // unregistering.
         if (!(creature is GnomeCoordinator) || Managers.Objects.CreatureManager.NumberOfGnomes() > 0)
