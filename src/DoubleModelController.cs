@@ -65,7 +65,13 @@ public class DoubleModelController : MonoBehaviour {
 	public void Hide(){
 		hidden = true;
 		leftVisibleBeforeHide = IsLeftFacing;
-		// Hide before any facing call throws because the renderers are not yet fetched.
+		// Renderers are fetched here too when no facing call has run yet.
+		if(leftSkinnedRenderer == null){
+			leftSkinnedRenderer = leftModel.GetComponentInChildren<SkinnedMeshRenderer>();
+		}
+		if(rightSkinnedRenderer == null){
+			rightSkinnedRenderer = rightModel.GetComponentInChildren<SkinnedMeshRenderer>();
+		}
 		leftSkinnedRenderer.enabled = false;
 		rightSkinnedRenderer.enabled = false;
 	}
