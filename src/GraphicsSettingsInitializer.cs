@@ -15,6 +15,7 @@ public class GraphicsSettingsInitializer : MonoBehaviour {
 	    // Waits so that GraphicsSettingsNew has finished its Awake and queued desktop capture
 	    // before settings are applied.
 	    yield return 0; // Waiting a frame
+	    yield return new WaitForEndOfFrame(); // Letting the queued desktop capture run first
 		GraphicsSettingsNew.GetInstance().ApplySettings();
 	}
 }

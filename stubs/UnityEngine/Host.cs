@@ -120,7 +120,7 @@ namespace UnityEngine
 		public static void LoadScene(Action build) { Scene.Load(build); }
 
 		/// <summary>One frame of the player loop: Start where due, Update, Invoke timers, coroutines, LateUpdate, OnGUI,
-		/// then the destroys and the scene load of this frame.</summary>
+		/// coroutines waiting for the end of the frame, then the destroys and the scene load of this frame.</summary>
 		public static void Step(float deltaTime)
 		{
 			Time.Advance(deltaTime);
@@ -139,9 +139,10 @@ namespace UnityEngine
 			}
 			CallEnabled("Update");
 			Scene.RunInvokes();
-			Scene.RunCoroutines();
+			Scene.RunCoroutines(false);
 			CallEnabled("LateUpdate");
 			CallEnabled("OnGUI");
+			Scene.RunCoroutines(true);
 			if (QuitRequested && !quitSent)
 			{
 				quitSent = true;

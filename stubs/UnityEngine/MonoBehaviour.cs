@@ -45,6 +45,7 @@ namespace UnityEngine
 		internal bool done;
 		internal int resumeFrame;
 		internal float resumeAt;
+		internal bool atEndOfFrame;
 		internal Coroutine waitingOn;
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
@@ -53,6 +54,8 @@ namespace UnityEngine
 			this.routine = routine;
 		}
 	}
+
+	public sealed class WaitForEndOfFrame : YieldInstruction { }
 
 	public sealed class WaitForSeconds : YieldInstruction
 	{

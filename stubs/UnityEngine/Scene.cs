@@ -125,7 +125,9 @@ namespace UnityEngine
 			co.waitingOn = null;
 			co.resumeFrame = Time.frameCount + 1;
 			co.resumeAt = 0f;
-			if (y is WaitForSeconds) co.resumeAt = Time.time + ((WaitForSeconds)y).seconds;
+			co.atEndOfFrame = y is WaitForEndOfFrame;
+			if (co.atEndOfFrame) co.resumeFrame = Time.frameCount;
+			else if (y is WaitForSeconds) co.resumeAt = Time.time + ((WaitForSeconds)y).seconds;
 			else if (y is Coroutine) co.waitingOn = (Coroutine)y;
 			else if (y is IEnumerator) co.waitingOn = co.owner.StartCoroutine((IEnumerator)y);
 		}
@@ -136,7 +138,9 @@ namespace UnityEngine
 			return Time.frameCount >= co.resumeFrame && Time.time >= co.resumeAt;
 		}
 
-		internal static void RunCoroutines()
+		/// <summary>Resumes the coroutines that are due, those waiting for the end of the frame only in the pass
+		/// after the frame's other work.</summary>
+		internal static void RunCoroutines(bool endOfFrame)
 		{
 			foreach (Coroutine co in coroutines.ToArray())
 			{
@@ -146,7 +150,7 @@ namespace UnityEngine
 					co.done = true;
 					continue;
 				}
-				if (Due(co)) Advance(co);
+				if (co.atEndOfFrame == endOfFrame && Due(co)) Advance(co);
 			}
 			coroutines.RemoveAll(c => c.done);
 		}
