@@ -45,6 +45,7 @@ public class HeroEssence : MonoBehaviour
         timer.Time = TimeToEvaporate;
         timer.Active = true;
         canBeCollected = true;
+		noticableClicks = 4;
 		Managers.Objects.HeroEssenceManager.TriggerEssenceCreated( this );
     }
 
