@@ -45,7 +45,7 @@ public class HomingScript : MonoBehaviour {
 	void MoveWithoutTurn() {
 		Vector3 direction = target.position - transform.position;
 		direction.Normalize();
-		transform.Translate(direction * Time.deltaTime * speed);
+		transform.Translate(direction * Time.deltaTime * speed, Space.World);
 	}
 	
 }

@@ -5,6 +5,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
+	public enum Space { World, Self }
+
 	public class Transform : Component, IEnumerable
 	{
 		private Transform parentTransform;
@@ -98,6 +100,12 @@ namespace UnityEngine
 
 		/// <summary>Moves along the transform's own axes.</summary>
 		public void Translate(Vector3 translation) { position += rotation * translation; }
+
+		public void Translate(Vector3 translation, Space relativeTo)
+		{
+			if (relativeTo == Space.World) position += translation;
+			else Translate(translation);
+		}
 
 		/// <summary>Turns about the transform's own axes.</summary>
 		public void Rotate(float x, float y, float z) { localRotation = localRotation * Quaternion.Euler(x, y, z); }
