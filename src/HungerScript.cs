@@ -82,6 +82,7 @@ public class HungerScript : MonoBehaviour {
 	private void TriggerHunger()
 	{
 		isHungry = true;
+		RemoveHungerBubble();
 		foodIcon = PoolManager.Pools["Misc"].Spawn(Managers.Prefabs.foodIconPrefab);
 		foodIcon.parent = transform.FindChild("BubblePoint");
 		foodIcon.localPosition = Vector3.zero;
