@@ -15,15 +15,16 @@ namespace HutongGames.PlayMaker.Actions
 		public bool exitRevertsToStatic;
 		public bool randomizeFirstFrame;
 		public bool finishAfterAnimationDuration;
+		private int entries;
 
 		public override void OnEnter()
 		{
 			// Runs on the sprite so the wait can use a coroutine; the sprite must be active.
-			sprite.StartCoroutine(OnEnterCoroutine());
+			sprite.StartCoroutine(OnEnterCoroutine(++entries));
 			
 		}
 
-		private IEnumerator OnEnterCoroutine() {
+		private IEnumerator OnEnterCoroutine(int entry) {
 			int firstFrame = randomizeFirstFrame ? GetRandomFrame() : 0;
 			sprite.PlayAnim(animationName, firstFrame);
 			if (finishAfterAnimationDuration) {
@@ -31,11 +32,15 @@ namespace HutongGames.PlayMaker.Actions
 				// once.
 				yield return new WaitForSeconds(sprite.GetAnim(animationName).GetDuration());
 			}
-			Finish();
+			// A wait that outlives its state, left or entered again since, finishes nothing.
+			if (entry == entries) {
+				Finish();
+			}
 		}
 
 		public override void OnExit()
 		{
+			entries++;
 			if (exitRevertsToStatic) {
 				sprite.RevertToStatic();
 			}
