@@ -366,6 +366,10 @@ public class JeweleryPlace : UnityEngine.MonoBehaviour {
             Operational = true;
             gameObject.SetActiveRecursively(true);
             RefreshStyle();
+            if (Empty) {
+                requirements.SetActiveRecursively(false);
+                HideButtons();
+            }
 
             if (JeweleryPlaceRestoredEvent != null) {
                 JeweleryPlaceRestoredEvent(this);
