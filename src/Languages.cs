@@ -43,8 +43,7 @@ public class Languages : MonoBehaviour
 		fileName = "Languages.xml";
 		
 		serializer = new XMLSerializer(filePath, fileName);
-		// LoadXML returns null when the file is missing; later lookups then dereference the null
-		// pool.
+		// LoadXML returns null when the file is missing; later lookups then return no item.
 		dataPool = serializer.LoadXML();
 			
 		if (dataPool == null) {
@@ -53,7 +52,7 @@ public class Languages : MonoBehaviour
 	}
 	
 	public LanguageDataPool.Item GetLocalizedItem(string key) {
-		return dataPool.GetLocalizedItem(key);
+		return dataPool != null ? dataPool.GetLocalizedItem(key) : null;
 	}
 	
 	public string GetLocalizedValue(LanguageDataPool.Item item) {
@@ -73,21 +72,21 @@ public class Languages : MonoBehaviour
 				text.SetCharacterSize(item.fontSize);
 			}				
 			// The global multiplier is applied after the item override, so a font size of 2 with a
-			// global 1.5 gives 3. The "_Global" item must exist and set fontSize, characterSpacing
+			// global 1.5 gives 3. If the "_Global" item exists it must set fontSize, characterSpacing
 			// and lineSpacing, or the default -999 becomes the multiplier.
-			text.SetCharacterSize(text.characterSize*dataPool.GlobalSetup.fontSize);
+			if (dataPool.GlobalSetup != null) text.SetCharacterSize(text.characterSize*dataPool.GlobalSetup.fontSize);
 			
 			//-- Character Spacing --//
 			if (item.characterSpacing != LanguageDataPool.Item.DEFAULT_ITEM_VALUE) {
 				text.CharacterSpacing = item.characterSpacing;
 			}				
-			text.CharacterSpacing = text.CharacterSpacing*dataPool.GlobalSetup.characterSpacing;
+			if (dataPool.GlobalSetup != null) text.CharacterSpacing = text.CharacterSpacing*dataPool.GlobalSetup.characterSpacing;
 			
 			//-- Line spacing --//
 			if (item.lineSpacing != LanguageDataPool.Item.DEFAULT_ITEM_VALUE) {
 				text.SetLineSpacing(item.lineSpacing);
 			}				
-			text.SetLineSpacing(text.lineSpacing*dataPool.GlobalSetup.lineSpacing);			
+			if (dataPool.GlobalSetup != null) text.SetLineSpacing(text.lineSpacing*dataPool.GlobalSetup.lineSpacing);			
 			
 			if (item.maxWidth != LanguageDataPool.Item.DEFAULT_ITEM_VALUE) {
 				text.maxWidth = item.maxWidth;
