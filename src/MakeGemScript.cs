@@ -109,7 +109,9 @@ public class MakeGemScript : MonoBehaviour
 		remainingTimeGem2 = Managers.Objects.Difficulty.GetMakeGemTime(UnityEngine.Random.Range(minTimeGem2, maxTimeGem2));
 		remainingTimeGem3 = Managers.Objects.Difficulty.GetMakeGemTime(UnityEngine.Random.Range(minTimeGem3, maxTimeGem3));
 		
-		InitAI();
+		if (ai == null) {
+			InitAI();
+		}
 	}
 	
 	public void Restore() {
