@@ -101,6 +101,7 @@ public class MamaCursorSpell : AbstractSpell {
 			// Unhooked first so a stopped action never reports ACTION_DONE.
 			nextMamaCursorAction.ActionDone -= ActionDone;
 			nextMamaCursorAction.Stop();
+			nextMamaCursorAction = null;
 		}
 	}
 	
