@@ -19,6 +19,12 @@ public class MoneyLabelScript : MonoBehaviour
 	}
 	
 	
+	private void OnDestroy()
+	{
+		Managers.Player.MoneyChanged -= MoneyChanged;
+	}
+	
+	
 	private void MoneyChanged( int oldValue, int newValue )
 	{
 		text.Text = "" + newValue;
