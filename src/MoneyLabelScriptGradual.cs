@@ -21,6 +21,12 @@ public class MoneyLabelScriptGradual : MonoBehaviour
 	}
 	
 	
+	private void OnDestroy()
+	{
+		Managers.Player.MoneyChanged -= MoneyChanged;
+	}
+	
+	
 	private void MoneyChanged( int oldValue, int newValue )
 	{
 		// Each change starts its own coroutine, so changes that come quickly can run overlapping
