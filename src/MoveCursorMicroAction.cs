@@ -29,5 +29,6 @@ public class MoveCursorMicroAction : AbstractMicroAction {
 
 	public override void Stop() {
 		mover.StopMovement();
+		mover.CursorMoveFinished -= Done;
 	}
 }
