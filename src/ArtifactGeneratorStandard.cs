@@ -44,6 +44,8 @@ public class ArtifactGeneratorStandard : AbstractArtifactGenerator {
 	}
 	
 	public override bool CanOfferArtifact(){
+		templateStrategy.TypeRestricted = this.TypeRestricted;
+		templateStrategy.RestrictedType = this.RestrictedType;
 		return templateStrategy.CanOfferArtifact();
 	}
 	

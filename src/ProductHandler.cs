@@ -285,19 +285,22 @@ public class ProductHandler : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// The generator is left type-restricted after this check. An empty place is checked against
+	/// The generator is unrestricted again after this check. An empty place is checked against
 	/// BOTTLE.
 	/// </summary>
 	private bool CanRefillPlaceRestrictedGenerator(ArtifactPlace place) {
+		bool canOffer;
 		if (place.ArtifactScript != null) {
 			artifactGenerator.TypeRestricted = true;
 			artifactGenerator.RestrictedType = place.ArtifactScript.type;
-			return artifactGenerator.CanOfferArtifact();
+			canOffer = artifactGenerator.CanOfferArtifact();
 		} else {
 			artifactGenerator.TypeRestricted = true;
 			artifactGenerator.RestrictedType = PRODUCT_TYPE.BOTTLE;
-			return artifactGenerator.CanOfferArtifact();
+			canOffer = artifactGenerator.CanOfferArtifact();
 		}
+		artifactGenerator.TypeRestricted = false;
+		return canOffer;
 	}
 	
 	private bool CanRefillPlaceRestrictedManual(ArtifactPlace place) {

@@ -412,6 +412,7 @@ namespace Game.Tests
 			ToWorkshop();
 			PRODUCT_TYPE type = place.ArtifactScript.type;
 			Assert.True(RefreshShown(place));
+			Assert.False(handler.artifactGenerator.TypeRestricted);
 			for (int i = 0; i < 4; i++)
 			{
 				Refill(place);
