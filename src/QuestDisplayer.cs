@@ -223,10 +223,10 @@ public class QuestDisplayer : MonoBehaviour {
 	
 	private void EnableDone() {
 		if(Managers.Gui.IsGUIEnabled) {
-			completeButton.GetComponent<UIButton>().controlIsEnabled = true;
+			completeButton.GetComponent<UIButton>().controlIsEnabled = Managers.Objects.CaveGameManager.IsNight;
 		}
 		
-		completeButtonJewelery.GetComponent<UIButton>().controlIsEnabled = true;
+		completeButtonJewelery.GetComponent<UIButton>().controlIsEnabled = Managers.Objects.CaveGameManager.IsNight;
 		
 		StartCompleteEmit();
 	}
