@@ -192,12 +192,13 @@ public class TrollHeroHunter : MonoBehaviour
 
     IEnumerator SmackHeroCoroutine(float time)
     {
+        AbstractHeroCoordinator swingTarget = targetHero;
         audio.Play();
         yield return new WaitForSeconds(time);
         smacking = false;
         // If the target was lost during the swing, nobody is killed and no smacked message is
         // sent.
-        if (targetHero != null)
+        if (targetHero != null && targetHero == swingTarget)
         {
 			targetHero.HeroKill();
         	SendMessage("HeroSmackedMessage");
