@@ -21,6 +21,7 @@ public class UpgradeArtifact2Tutorial : ArrowTutorial
 		{
 			Debug.LogError("No finished tutorial artifact!!!?");
 			MoveNext();
+			return;
 		}
 		// Arrow goes at the place's local position plus the offset, e.g. (4,0,0) + (2,3,0) =
 		// (6,3,0).
@@ -36,7 +37,10 @@ public class UpgradeArtifact2Tutorial : ArrowTutorial
 	protected override void UnHookMe()
 	{
 		Managers.Gui.EnableJeweleryGUI();
-		tutorialArtifact.ArtifactUpgraded -= ArtifactUpgraded;
+		if( tutorialArtifact != null )
+		{
+			tutorialArtifact.ArtifactUpgraded -= ArtifactUpgraded;
+		}
 	}
 
 	void ArtifactUpgraded( Artifact artifact, PRODUCT_LVL lvl )

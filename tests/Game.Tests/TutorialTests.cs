@@ -547,6 +547,28 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheSecondUpgradeStepWithNoFinishedArtifactLogsAndPassesTheTurnOn()
+		{
+			UpgradeArtifact2Tutorial upgrade2 = null;
+			BuyArtifactTutorial buy = null;
+			JeweleryTests.NewGame(1, delegate(Cave cave, ProductHandler h)
+			{
+				Manager(cave).Skipped = false;
+				upgrade2 = Step<UpgradeArtifact2Tutorial>(cave, "UpgradeArtifact2");
+				buy = Step<BuyArtifactTutorial>(cave, "BuyArtifact");
+				buy.place = h.places[0];
+			});
+			Ok(Cave.Last.InitialTutorial);
+			Swap(true);
+			upgrade2.Show();
+			buy.Show();
+			World.Run(0.1f);
+			Assert.Null(Shown(upgrade2));
+			Assert.NotNull(Shown(buy));
+			Assert.Equal(new[] { "No finished tutorial artifact!!!?" }, Host.Errors);
+		}
+
+		[Fact]
 		public void TheGemArrowMarksAGemMadeOnTheFirstDayTillItIsPickedUpAndTheNextDayEndsTheStep()
 		{
 			CollectGemTutorial step = null;
