@@ -11,6 +11,7 @@ public class BuyGremlinButton : BuyPopulationButton
     {
         tabButton.Locked = !Managers.Player.GremlinEnabled;
         Managers.Player.PopulationChanged += PopulationChanged;
+        PopulationChanged();
     }
     private void PopulationChanged()
     {

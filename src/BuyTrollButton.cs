@@ -11,6 +11,7 @@ public class BuyTrollButton : BuyPopulationButton
     {
         tabButton.Locked = !Managers.Player.TrollEnabled;
         Managers.Player.PopulationChanged += PopulationChanged;
+        PopulationChanged();
     }
     private void PopulationChanged()
     {

@@ -11,6 +11,7 @@ public class BuyWhispButton : BuyPopulationButton
     {
         tabButton.Locked = !Managers.Player.WhispEnabled;
         Managers.Player.PopulationChanged += PopulationChanged;
+        PopulationChanged();
     }
     private void PopulationChanged()
     {
