@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Issue 18, job 6: achievements (AchievementManager and what earns them: the nights, the worm, the voodoo
+	/// <summary>Achievements (AchievementManager and what earns them: the nights, the worm, the voodoo
 	/// doll).</summary>
 	public class AchievementTests
 	{

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Job 10: the achievements screen (Achievements, AchievementGroup) and the pop-ups (AchievementDisplayer).</summary>
+	/// <summary>The achievements screen (Achievements, AchievementGroup) and the pop-ups (AchievementDisplayer).</summary>
 	public class AchievementsScreenTests
 	{
 		private class Board

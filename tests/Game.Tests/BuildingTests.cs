@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Issue 18, job 1: building from the shop tabs (TabButton, the Buy*Buttons, BuyableItem, BuyingManager).</summary>
+	/// <summary>Building from the shop tabs (TabButton, the Buy*Buttons, BuyableItem, BuyingManager).</summary>
 	public class BuildingTests
 	{
 		/// <summary>A new game (tutorial skipped) with that money; more adds the tabs' buy scripts.</summary>

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Issue 16, jobs 1 and 3: a new game set up by InitializationManager, and the cave's day and night.</summary>
+	/// <summary>A new game set up by InitializationManager, and the cave's day and night.</summary>
 	public class CaveDayNightTests
 	{
 		private static Cave NewGame(System.Action<Cave> more = null)

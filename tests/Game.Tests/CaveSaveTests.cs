@@ -5,7 +5,7 @@ using M = MainMenuExample.MainMenuScene;
 
 namespace Game.Tests
 {
-	/// <summary>Issue 16, jobs 2 and 4: a cave restored from its chapter's save, and a chapter saved, left and loaded again.</summary>
+	/// <summary>A cave restored from its chapter's save, and a chapter saved, left and loaded again.</summary>
 	public class CaveSaveTests
 	{
 		/// <summary>A new game in the scene "Cave1", played by the active profile Ann.</summary>

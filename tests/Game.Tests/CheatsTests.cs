@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Issue 16, job 8, and issue 13's key phrase: the cheats (KeyPhraseTypedTrigger, ActivateCheatsAction,
+	/// <summary>The cheats (KeyPhraseTypedTrigger, ActivateCheatsAction,
 	/// KeyPressedTrigger and the cave's *Cheat).</summary>
 	public class CheatsTests
 	{

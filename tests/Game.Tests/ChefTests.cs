@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Issue 17, job 4: the chef and the racks (ChefScript, ChefAnimator, FillRackButton, FoodProgressBarScript).</summary>
+	/// <summary>The chef and the racks (ChefScript, ChefAnimator, FillRackButton, FoodProgressBarScript).</summary>
 	public class ChefTests
 	{
 		/// <summary>A new game with the chef in the cave (after more), as the shop leaves him, cooking in 6, 5 or 4 s by his

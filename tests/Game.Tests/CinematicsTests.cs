@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Job 9: a cut-scene (CinematicsEngine) playing its steps: diary pages, subtitles, and the end.</summary>
+	/// <summary>A cut-scene (CinematicsEngine) playing its steps: diary pages, subtitles, and the end.</summary>
 	public class CinematicsTests
 	{
 		private class Intro

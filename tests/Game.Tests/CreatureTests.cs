@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Issue 17 job 7 (and issue 8): creatures in their nests: trolls, gnomes, gremlins, frogs and whisps at
+	/// <summary>Creatures in their nests: trolls, gnomes, gremlins, frogs and whisps at
 	/// work by day and asleep by night.</summary>
 	public class CreatureTests
 	{

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Issue 17, job 1: feeding dragons (DragonCoordinator, HungerScript, FoodRack, FoodManager, FoodHunter,
+	/// <summary>Feeding dragons (DragonCoordinator, HungerScript, FoodRack, FoodManager, FoodHunter,
 	/// FoodScript, DragonLevelScript, DragonWalkScript).</summary>
 	public class DragonFeedingTests
 	{

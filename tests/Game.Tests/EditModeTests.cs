@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Issue 16, job 5: edit mode (EditButton, EditManager, EditSwapScript, PositionEditableScript, FollowCursor,
+	/// <summary>Edit mode (EditButton, EditManager, EditSwapScript, PositionEditableScript, FollowCursor,
 	/// EditHidingPanelScript).</summary>
 	public class EditModeTests
 	{

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Issue 17, job 2: eggs and nests (NestScript, EggScript, EggClickClick, DragonManager).</summary>
+	/// <summary>Eggs and nests (NestScript, EggScript, EggClickClick, DragonManager).</summary>
 	public class EggTests
 	{
 		private static NestScript Nest(int index = 0)

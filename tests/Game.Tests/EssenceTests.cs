@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Issue 17 job 6: a killed hero's essence, clicked, strikes a hero with lightning; left alone it evaporates.</summary>
+	/// <summary>A killed hero's essence, clicked, strikes a hero with lightning; left alone it evaporates.</summary>
 	public class EssenceTests
 	{
 		private static HeroEssence Essence()

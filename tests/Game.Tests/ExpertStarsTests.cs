@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Issue 18, job 9: the expert star (ExpertStarsManager): gold while a quest is within its day limit,
+	/// <summary>The expert star (ExpertStarsManager): gold while a quest is within its day limit,
 	/// silver past it, a star counted and saved for a quest finished in time.</summary>
 	public class ExpertStarsTests
 	{

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Issue 17, job 3: gems (MakeGemScript, MakeGemAI, GemScript, GemPickUp, GemPickUpAction, GemManager,
+	/// <summary>Gems (MakeGemScript, MakeGemAI, GemScript, GemPickUp, GemPickUpAction, GemManager,
 	/// ChestManager, Chest, ChestProgressScript, GemProgressBarScript).</summary>
 	public class GemTests
 	{

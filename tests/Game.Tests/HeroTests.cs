@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Issue 17 job 5: heroes come by day, steal, fight and freeze dragons, fall to clicks and leave by night.</summary>
+	/// <summary>Heroes come by day, steal, fight and freeze dragons, fall to clicks and leave by night.</summary>
 	public class HeroTests
 	{
 		private static T[] OnFloor<T>() where T : Component

@@ -5,8 +5,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Issue 18, job 4: the jewellery workshop (ProductHandler, ArtifactPlace, Artifact, the generator and its
-	/// strategies, the gem labels, coins, cracked and locked places), and issue 12's type-restricted generator.</summary>
+	/// <summary>The jewellery workshop (ProductHandler, ArtifactPlace, Artifact, the generator and its
+	/// strategies, the gem labels, coins, cracked and locked places), and the type-restricted generator.</summary>
 	public class JeweleryTests
 	{
 		internal static readonly GEM_TYPE[] Gems = { GEM_TYPE.GEM_1A, GEM_TYPE.GEM_2A, GEM_TYPE.GEM_3A };

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Job 7: credits, quitting, and what the game opens outside itself (pages, the launcher, pictures).</summary>
+	/// <summary>Credits, quitting, and what the game opens outside itself (pages, the launcher, pictures).</summary>
 	public class LeavingTests
 	{
 		private static T Button<T>(string name, MonoBehaviour target, string method) where T : AutoSpriteControlBase

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Issue 17 job 8: mana balls collected into the mana trees, spread over them on load, trees put back.</summary>
+	/// <summary>Mana balls collected into the mana trees, spread over them on load, trees put back.</summary>
 	public class ManaTests
 	{
 		/// <summary>A new game with that mana, a mana label, the cast-spell reminder (its arrow), and the mana ball a

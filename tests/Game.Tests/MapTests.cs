@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Job 8: the chapter map (entering, replaying, progress, days and expert stars), and the bonus maps.</summary>
+	/// <summary>The chapter map (entering, replaying, progress, days and expert stars), and the bonus maps.</summary>
 	public class MapTests
 	{
 		private class ChapterMap

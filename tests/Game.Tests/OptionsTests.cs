@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Job 4: the options board, the stored settings, the screen resolution and the cursor.</summary>
+	/// <summary>The options board, the stored settings, the screen resolution and the cursor.</summary>
 	public class OptionsTests
 	{
 		private static readonly Resolution[] Wide = { Res(800, 600), Res(1024, 768), Res(1280, 960), Res(1280, 800), Res(1680, 1050) };

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Issue 16, job 6: the pause (EscapeMenuScript, backButton, backScript, Pauser).</summary>
+	/// <summary>The pause (EscapeMenuScript, backButton, backScript, Pauser).</summary>
 	public class PauseTests
 	{
 		/// <summary>A new game whose escape menu slides down from y 10 in half a second and slows time to 0.2.</summary>

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Issue 18, job 11 (and issue 4): the project's own PlayMaker actions, each entered from a state of an FSM
+	/// <summary>The project's own PlayMaker actions, each entered from a state of an FSM
 	/// as a scene's graph holds them, doing its job and finishing.</summary>
 	public class PlayMakerActionsTests
 	{

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Issue 18, job 5: quests and rewards (QuestManager, QuestDisplayer, the quests, their generators and
+	/// <summary>Quests and rewards (QuestManager, QuestDisplayer, the quests, their generators and
 	/// rewards, the magic jewel).</summary>
 	public class QuestTests
 	{

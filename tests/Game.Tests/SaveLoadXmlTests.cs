@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Issue 18, job 12: the debug position save, its Save and Load buttons writing and reading SaveData.xml
+	/// <summary>The debug position save, its Save and Load buttons writing and reading SaveData.xml
 	/// in the data folder (a temporary one here).</summary>
 	public class SaveLoadXmlTests
 	{

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Issue 18, job 7: the school (School, SchoolLearnButton, SchoolPrice, SchoolPrefabs, SubjectMatter).</summary>
+	/// <summary>The school (School, SchoolLearnButton, SchoolPrice, SchoolPrefabs, SubjectMatter).</summary>
 	public class SchoolTests
 	{
 		/// <summary>A lesson's prefab: its learn button (UIButton calling Learn on SchoolLearnButton, with the FSM that

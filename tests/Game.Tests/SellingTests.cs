@@ -4,8 +4,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Issue 18, job 2: selling (SellButton, SellingManager, SellableItem, ReallySellBoard, SellGemScript), and
-	/// issue 11's cursor over a sellable item.</summary>
+	/// <summary>Selling (SellButton, SellingManager, SellableItem, ReallySellBoard, SellGemScript), and
+	/// the cursor over a sellable item.</summary>
 	public class SellingTests
 	{
 		/// <summary>A new game (tutorial skipped) whose sell button, sell board and cursors are wired as in the scene;

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Issue 18, job 3: the upgrade shop (ShopButton, Shop, ShopBuyButton).</summary>
+	/// <summary>The upgrade shop (ShopButton, Shop, ShopBuyButton).</summary>
 	public class ShopTests
 	{
 		/// <summary>A new game (tutorial skipped) with that many essences whose shop button opens the shop (its OK button

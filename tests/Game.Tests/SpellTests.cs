@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Issue 18, job 8: the spells (SpellButton, Wizard, the frozen time, the party time with its cannons, the
+	/// <summary>The spells (SpellButton, Wizard, the frozen time, the party time with its cannons, the
 	/// mama cursor with its actions and mover). Each spell's FSM is the graph the scene gave it, calling the spell's
 	/// methods.</summary>
 	public class SpellTests

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Job 6: the splash screen (SplashLoader, SplashDisplayer) showing the pictures of Misc.xml's splashDir.</summary>
+	/// <summary>The splash screen (SplashLoader, SplashDisplayer) showing the pictures of Misc.xml's splashDir.</summary>
 	public class SplashTests
 	{
 		/// <summary>Builds the splash scene (the loader and displayer on a quad, and the trigger that loads the main

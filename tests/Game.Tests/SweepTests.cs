@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Issue 17 job 9: the floor swept at nightfall (SweepingFloorScript, DestroyBySweep).</summary>
+	/// <summary>The floor swept at nightfall (SweepingFloorScript, DestroyBySweep).</summary>
 	public class SweepTests
 	{
 		[Fact]

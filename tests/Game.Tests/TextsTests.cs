@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Job 5: localized texts (Languages, LocalizedString) and the game's settings file (MiscLoader).</summary>
+	/// <summary>Localized texts (Languages, LocalizedString) and the game's settings file (MiscLoader).</summary>
 	public class TextsTests
 	{
 		/// <summary>A label as the scenes hold it: a LocalizedString with its SpriteText (or TextMesh) below it.</summary>

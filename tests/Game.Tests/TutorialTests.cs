@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Issue 18, job 10 (and issue 10): the tutorial's steps queued by TutorialManager, the skip board, the
+	/// <summary>The tutorial's steps queued by TutorialManager, the skip board, the
 	/// steps saved with the game, and the reminders' arrows.</summary>
 	public class TutorialTests
 	{

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Issue 16, job 7: the views (CaveJewelerySwapManager, CaveSchoolSwapManager, SchoolButton,
+	/// <summary>The views (CaveJewelerySwapManager, CaveSchoolSwapManager, SchoolButton,
 	/// SwapFromCaveToGUIAction).</summary>
 	public class ViewsTests
 	{
