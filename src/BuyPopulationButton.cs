@@ -14,13 +14,13 @@ public abstract class BuyPopulationButton : BuyButton
     {
         // On refusal, shows the "expandCave" text 2 units above the button and a marker beside the
         // money panel.
-        Transform depthBelowGround = PoolManager.Pools["Texts"].Spawn(Managers.Prefabs.infoTextBig);
+        Transform infoText = PoolManager.Pools["Texts"].Spawn(Managers.Prefabs.infoTextBig);
         Languages.Instance.SimpleLocalization(
-            depthBelowGround.GetComponentInChildren<SpriteText>(),
+            infoText.GetComponentInChildren<SpriteText>(),
             "expandCave");
 
         Vector3 p = transform.position;
-        depthBelowGround.position = new Vector3(p.x, p.y + 2f, p.z - 1f);
+        infoText.position = new Vector3(p.x, p.y + 2f, p.z - 1f);
         Vector3 moneyPanelPos = Managers.Gui.moneyTopPanel.position + new Vector3(-1.2f, 0.3f, -1f);
         PoolManager.Pools["Particles"].Spawn(Managers.Prefabs.GUIMarker, moneyPanelPos, Quaternion.identity);
     }

@@ -74,13 +74,13 @@ public class CaveButtons : UnityEngine.MonoBehaviour
 		var clickTrigger = caveButton.GetComponent<OnClickTrigger>();
 		var hoverTrigger = caveButton.GetComponent<OnHoverTrigger>();
 		
-		var metidGameOverTutorial = SaveDataContainer.Instance.IsInCave(chapterIndex) || SaveDataContainer.Instance.LastCave >= chapterIndex;
+		var caveReached = SaveDataContainer.Instance.IsInCave(chapterIndex) || SaveDataContainer.Instance.LastCave >= chapterIndex;
 		// Hover is switched on before the manual trigger-off so a highlight left over from before
 		// is cleared first.
 		hoverTrigger.deactivated = false;
 		hoverTrigger.SendTriggerOffManually();
-		clickTrigger.deactivated = !metidGameOverTutorial;
-		hoverTrigger.deactivated = !metidGameOverTutorial;
+		clickTrigger.deactivated = !caveReached;
+		hoverTrigger.deactivated = !caveReached;
 	}
 	
 }

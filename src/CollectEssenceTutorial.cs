@@ -103,9 +103,9 @@ public class CollectEssenceTutorial : SavableTutorial
 	{
 		// Keys are copied because RemoveArrow edits the dictionary.
 		List<GameObject> keys = new List<GameObject>(arrowTexts.Keys);
-		foreach(GameObject gem in keys)
+		foreach(GameObject essence in keys)
 		{
-			RemoveArrow(gem);
+			RemoveArrow(essence);
 		}
 	}
 	

@@ -131,9 +131,9 @@ public class CollectManaTutorial : SavableTutorial
 	{
 		// Keys are copied because RemoveArrow edits the dictionary.
 		List<GameObject> keys = new List<GameObject>(arrowTexts.Keys);
-		foreach(GameObject gem in keys)
+		foreach(GameObject mana in keys)
 		{
-			RemoveArrow(gem);
+			RemoveArrow(mana);
 		}
 	}
 	

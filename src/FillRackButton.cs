@@ -44,14 +44,14 @@ public class FillRackButton : MonoBehaviour
         }
         else if (hasMoney)
         {
-            LanguageDataPool.Item test = Languages.Instance.GetLocalizedItem("alreadyFull");
-            MakeInfoText(test, test.value);
+            LanguageDataPool.Item item = Languages.Instance.GetLocalizedItem("alreadyFull");
+            MakeInfoText(item, item.value);
         }
         else
         {
             Managers.Audio.Deny.Play();
-            LanguageDataPool.Item test = Languages.Instance.GetLocalizedItem("notEnoughMoney");
-            MakeInfoText(test, test.value);
+            LanguageDataPool.Item item = Languages.Instance.GetLocalizedItem("notEnoughMoney");
+            MakeInfoText(item, item.value);
             Vector3 moneyPanelPos = Managers.Gui.moneyTopPanel.position + new Vector3(2.25f, 0.25f, -1f);
             PoolManager.Pools["Particles"].Spawn(Managers.Prefabs.GUIMarker, moneyPanelPos, Quaternion.identity);
         }

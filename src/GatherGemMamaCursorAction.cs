@@ -6,8 +6,8 @@ public class GatherGemMamaCursorAction : AbstractMamaCursorAction {
 		GemScript chosenGem = Managers.Objects.SweepingFloor.GetComponentInChildren<GemScript>();
 		// True when GetNotFullCaveChest returns null, so gems are gathered only while it returns a
 		// chest.
-		bool cavechestAvailable = Managers.Objects.ChestManager.GetNotFullCaveChest() == null;
-		return chosenGem != null && !cavechestAvailable;
+		bool caveChestsFull = Managers.Objects.ChestManager.GetNotFullCaveChest() == null;
+		return chosenGem != null && !caveChestsFull;
 	}
 
 	protected override void FillQueue() {

@@ -175,19 +175,19 @@ public class HeroManager : MonoBehaviour
     private GameObject GetRandomHeroPrefab()
     {
         float randomNumber = Random.value;
-        float knightPart = 1 - barbarianSpawnProbability;
-        float magePart = barbarianSpawnProbability + knightPart/3;
-        float thiefPart = barbarianSpawnProbability + knightPart * 2/3;
+        float nonBarbarianPart = 1 - barbarianSpawnProbability;
+        float thiefLimit = barbarianSpawnProbability + nonBarbarianPart/3;
+        float mageLimit = barbarianSpawnProbability + nonBarbarianPart * 2/3;
 
         if (randomNumber < barbarianSpawnProbability)
         {
             return Managers.Prefabs.barbarianPrefab;
         }
-        else if (randomNumber < magePart)
+        else if (randomNumber < thiefLimit)
         {
             return Managers.Prefabs.thiefPrefab;
         }
-        else if (randomNumber < thiefPart)
+        else if (randomNumber < mageLimit)
         {
             return Managers.Prefabs.magePrefab;
         }

@@ -25,8 +25,8 @@ public class Init : MonoBehaviour {
 	void Awake() {
 		Resolution[] resolutions = Screen.resolutions;
 		foreach( Resolution r in resolutions ) {
-			float i = ((float)r.width) / ((float)r.height);
-			if ( i > square + epsilon ) {
+			float aspectRatio = ((float)r.width) / ((float)r.height);
+			if ( aspectRatio > square + epsilon ) {
 				wide = true;
 				if ( maxWideW < r.width ) {
 					maxWideW = r.width;

@@ -44,31 +44,31 @@ public class InitializationManager : MonoBehaviour
     void SaveManaTreesPositionsPatch()
     {
         // FindObjectsOfType returns only active objects, in no documented order.
-        Object[] managementTrees = GameObject.FindObjectsOfType(typeof(ManaTree));
-        manaTreesPositionsPatch = new Vector3[managementTrees.Length];
-        for (int i = 0; i < managementTrees.Length; i++)
+        Object[] manaTrees = GameObject.FindObjectsOfType(typeof(ManaTree));
+        manaTreesPositionsPatch = new Vector3[manaTrees.Length];
+        for (int i = 0; i < manaTrees.Length; i++)
         {
-            manaTreesPositionsPatch[i] = ((ManaTree)managementTrees[i]).transform.position;
+            manaTreesPositionsPatch[i] = ((ManaTree)manaTrees[i]).transform.position;
         }
     }
     void LoadManaTreesPositionsPatch()
     {
-        Object[] managementTrees = GameObject.FindObjectsOfType(typeof(ManaTree));
+        Object[] manaTrees = GameObject.FindObjectsOfType(typeof(ManaTree));
         // Indexes by position in a fresh search, so it assumes the same trees come back in the
         // same order as in SaveManaTreesPositionsPatch; a different count would index past the
         // array.
-        for (int i = 0; i < managementTrees.Length; i++)
+        for (int i = 0; i < manaTrees.Length; i++)
         {
-            ((ManaTree)managementTrees[i]).transform.position = manaTreesPositionsPatch[i];
+            ((ManaTree)manaTrees[i]).transform.position = manaTreesPositionsPatch[i];
         }
     }
 
     void PrintManaTreePositions(string prefix)
     {
-        Object[] managementTrees = GameObject.FindObjectsOfType(typeof(ManaTree));
-        foreach (ManaTree managementTree in managementTrees)
+        Object[] manaTrees = GameObject.FindObjectsOfType(typeof(ManaTree));
+        foreach (ManaTree manaTree in manaTrees)
         {
-            Debug.Log(prefix + "ManaTree position: " + managementTree.transform.position);
+            Debug.Log(prefix + "ManaTree position: " + manaTree.transform.position);
         }
     }
 

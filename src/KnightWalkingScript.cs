@@ -85,13 +85,13 @@ public class KnightWalkingScript : AbstractHeroWalkingScript {
 		homing.target = null;
 		homing.enabled = false;
 		homingDragon = false;
-		Vector3 cylinder = walkingArea.GetRandomPositionFromArea();
+		Vector3 destination = walkingArea.GetRandomPositionFromArea();
 		
-		modelController.FaceTo(cylinder);
-		float time = GetTimeToTravel(cylinder, walkSpeed);
+		modelController.FaceTo(destination);
+		float time = GetTimeToTravel(destination, walkSpeed);
 		
 		iTween.MoveTo (gameObject, iTween.Hash(
-			"x", cylinder.x, "z", cylinder.z, 
+			"x", destination.x, "z", destination.z, 
 			"time", time, "easetype", iTween.EaseType.linear, 
 			"oncomplete", "TriggerAreaReachedMessage"));
 	}
@@ -113,11 +113,11 @@ public class KnightWalkingScript : AbstractHeroWalkingScript {
 		float x = leftFacing ? dragon.transform.position.x - fightingOffsetX : dragon.transform.position.x + fightingOffsetX;
 		float z = dragon.transform.position.z + Random.Range(-zRandomOffset, zRandomOffset);
 		
-		Vector3 cylinder = new Vector3(x, dragon.transform.position.y, z);
-		float time = GetTimeToTravel(cylinder, walkSpeed);
+		Vector3 alignmentPosition = new Vector3(x, dragon.transform.position.y, z);
+		float time = GetTimeToTravel(alignmentPosition, walkSpeed);
 		
 		iTween.MoveTo (gameObject, iTween.Hash(
-			"x", cylinder.x, "z", cylinder.z, 
+			"x", alignmentPosition.x, "z", alignmentPosition.z, 
 			"time", time, "easetype", iTween.EaseType.linear, 
 			"oncomplete", "TriggerAlignmentPositionReached"));
 	}

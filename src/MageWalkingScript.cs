@@ -35,13 +35,13 @@ public class MageWalkingScript : AbstractHeroWalkingScript {
 	}
 	
 	public void WalkToNextCastingPoint () {
-		Vector3 cylinder = walkingArea.GetRandomPositionFromArea();
+		Vector3 destination = walkingArea.GetRandomPositionFromArea();
 		
-		modelController.FaceTo(cylinder);
-		float time = GetTimeToTravel(cylinder, walkSpeed);
+		modelController.FaceTo(destination);
+		float time = GetTimeToTravel(destination, walkSpeed);
 		
 		iTween.MoveTo (gameObject, iTween.Hash(
-			"x", cylinder.x, "z", cylinder.z, 
+			"x", destination.x, "z", destination.z, 
 			"time", time, "easetype", iTween.EaseType.linear, 
 			"oncomplete", "TriggerCastPointReached"));
 	}

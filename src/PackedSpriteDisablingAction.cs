@@ -11,17 +11,17 @@ public class PackedSpriteDisablingAction : AbstractAction {
 	protected override void DoTriggerOn ()
 	{
 		PackedSprite[] packedSprites = GetComponentsInChildren<PackedSprite>();
-		foreach(PackedSprite meshRend in packedSprites)
+		foreach(PackedSprite packedSprite in packedSprites)
 		{
-			meshRend.enabled = swapOnOff;
+			packedSprite.enabled = swapOnOff;
 		}
 	}
 	protected override void DoTriggerOff ()
 	{
 		PackedSprite[] packedSprites = GetComponentsInChildren<PackedSprite>();
-		foreach(PackedSprite meshRend in packedSprites)
+		foreach(PackedSprite packedSprite in packedSprites)
 		{
-			meshRend.enabled = !swapOnOff;
+			packedSprite.enabled = !swapOnOff;
 		}
 	}
 }

@@ -311,11 +311,11 @@ public class ProductHandler : MonoBehaviour {
 			// For an empty place the answer is true only if the current artifact set holds at
 			// least two different types. An empty or single-type set gives false.
 			PRODUCT_TYPE first = PRODUCT_TYPE.BOTTLE;
-			bool firstDone = true;
+			bool isFirst = true;
 			foreach (Transform artifact in Managers.Objects.QuestManager.GetActualArtifactSet().artifactPrefabs) {
-				if (firstDone) {
+				if (isFirst) {
 					first = artifact.GetComponent<Artifact>().type;
-					firstDone = false;
+					isFirst = false;
 				} else {
 					if (!artifact.GetComponent<Artifact>().type.Equals(first)) {
 						return true;

@@ -53,9 +53,9 @@ public class ReplayChapterButton : MonoBehaviour
 	public void RefreshVisibility()
 	{
 		// Being in the cave alone satisfies both checks, so show equals IsInCave.
-		var metidGameOverTutorial = (SaveDataContainer.Instance.IsInCave(chapterIndex) || SaveDataContainer.Instance.LastCave >= chapterIndex);
-		var metidInMapTutorial = (SaveDataContainer.Instance.IsInCave(chapterIndex));
-		var show = metidGameOverTutorial && metidInMapTutorial;
+		var caveReached = (SaveDataContainer.Instance.IsInCave(chapterIndex) || SaveDataContainer.Instance.LastCave >= chapterIndex);
+		var inCave = (SaveDataContainer.Instance.IsInCave(chapterIndex));
+		var show = caveReached && inCave;
 		
 		gameObject.SetActiveRecursively(show);
 	}

@@ -10,9 +10,9 @@ public class UseChefMamaCursorAction : AbstractMamaCursorAction {
 		bool chefRecharged = chef != null && chef.recharged;
 		// True while at least 10 s remain by default. With 12 s left it can run; with 8 s left it
 		// cannot.
-		bool nightSoon = Managers.Gui.clock.RemainingTimeToNight() >= leaveChefBeforeNightTime;
+		bool enoughTimeBeforeNight = Managers.Gui.clock.RemainingTimeToNight() >= leaveChefBeforeNightTime;
 		// chef is recharged and night is not soon
-		return chefRecharged && nightSoon;
+		return chefRecharged && enoughTimeBeforeNight;
 	}
 
 	protected override void FillQueue() {

@@ -27,7 +27,7 @@ namespace HutongGames.PlayMaker.Actions
 
 		public override void OnEnter()
 		{
-			DoSetCameraFOV();
+			DoSetCameraSize();
 			
 			if (!everyFrame)
 			{
@@ -37,10 +37,10 @@ namespace HutongGames.PlayMaker.Actions
 		
 		public override void OnUpdate()
 		{
-			DoSetCameraFOV();
+			DoSetCameraSize();
 		}
 		
-		void DoSetCameraFOV()
+		void DoSetCameraSize()
 		{
 			// Uses the FSM owner or the given object; a missing object is silently skipped.
 			var go = gameObject.OwnerOption == OwnerDefaultOption.UseOwner ? Owner : gameObject.GameObject.Value;

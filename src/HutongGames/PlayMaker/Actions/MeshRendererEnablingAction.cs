@@ -38,8 +38,8 @@ namespace HutongGames.PlayMaker.Actions
 		}
 		
 		private void EnableGameObject(bool enabled) {
-			foreach (MeshRenderer texts in parentObject.GetComponentsInChildren<MeshRenderer>()) {
-				texts.enabled = enabled;
+			foreach (MeshRenderer meshRenderer in parentObject.GetComponentsInChildren<MeshRenderer>()) {
+				meshRenderer.enabled = enabled;
 			}
 		}
 	}

@@ -38,8 +38,8 @@ namespace HutongGames.PlayMaker.Actions
 		}
 		
 		private void EnableGameObject(bool enabled) {
-			foreach (PackedSprite texts in parentObject.GetComponentsInChildren<PackedSprite>()) {
-				texts.enabled = enabled;
+			foreach (PackedSprite sprite in parentObject.GetComponentsInChildren<PackedSprite>()) {
+				sprite.enabled = enabled;
 			}
 		}
 	}
