@@ -293,7 +293,7 @@ public class Debris : MonoBehaviour {
 			progress = progressBar.GetComponent<UIProgressBar>();
 			// Initialised from the timer so a resumed job shows its existing progress instead of
 			// zero.
-			progress.Value = 1 - (((float)timer.RemainingTime) / timer.Time);
+			progress.Value = 1 - (timer.RemainingTime / timer.Time);
 		}
 		progressFading = false;
 		progress.SetColor(Color.white);

@@ -29,7 +29,7 @@ public class DebrisPrefabSpawner : MonoBehaviour {
 		newPrefab.transform.parent = transform.parent;
 		
 		// The prefab must carry a Debris component or this throws.
-		Debris d = (Debris) newPrefab.GetComponent<Debris>();
+		Debris d = newPrefab.GetComponent<Debris>();
 		d.timeToRemove = timeToRemove;
 		d.popCapIncreasement = popCapIncreasement;
 		d.spawnTreasure = spawnTreasure;

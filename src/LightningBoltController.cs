@@ -20,7 +20,7 @@ public class LightningBoltController : MonoBehaviour {
 	/// </summary>
 	void Start () {
 		this.audio.Play();
-		lightningBoltTransform = (Transform) PoolManager.Pools["Particles"].Spawn(lightningBoltPrefab,this.transform.position,Quaternion.identity);
+		lightningBoltTransform = PoolManager.Pools["Particles"].Spawn(lightningBoltPrefab,this.transform.position,Quaternion.identity);
 		LightningBolt lightningBolt = lightningBoltTransform.GetComponent<LightningBolt>();
 		lightningBolt.target = target;
 		lightningBolt.zigs = GetNumberOfZigs();
