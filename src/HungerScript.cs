@@ -116,7 +116,7 @@ public class HungerScript : MonoBehaviour {
 		timerForDeath.Active = false;
 		timerForAutoFeed.Active = false;
 		// Nutritiousness scales the next hunger delay; e.g. 15 seconds with nutritiousness 2 gives
-		// 30. Without a FoodScript the previous Time is kept and rText is unused.
+		// 30. Without a FoodScript the previous Time is kept and rTime is unused.
 		float rTime = UnityEngine.Random.Range(minHungerTime, maxHungerTime);
 		if (food != null && food.GetComponent<FoodScript>())
 			timerForHunger.Time = rTime * food.GetComponent<FoodScript>().nutritiousness;
