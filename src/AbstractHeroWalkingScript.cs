@@ -92,9 +92,7 @@ public abstract class AbstractHeroWalkingScript : MonoBehaviour
 	{
 		float distance = Vector3.Distance(start, target);
 		
-		float time = distance / speed;
-		
-		return time;
+		return distance / speed;
 	}
 	
 	public virtual void Pause()

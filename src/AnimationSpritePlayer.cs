@@ -42,8 +42,7 @@ public class AnimationSpritePlayer : MonoBehaviour {
 	
 	private void PlayAnimation()
 	{
-		PackedSprite ps = GetComponent<PackedSprite>();
-		ps.PlayAnim(animationName);
+		GetComponent<PackedSprite>().PlayAnim(animationName);
 		// The next delay is drawn after every play, so RANDOM gaps differ each time.
 		timer.Time = GetNextTime();
 	}

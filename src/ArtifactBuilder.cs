@@ -18,8 +18,7 @@ public class ArtifactBuilder
 
     public static ArtifactBuilder Create()
     {
-        ArtifactBuilder builder = new ArtifactBuilder();
-        return builder;
+        return new ArtifactBuilder();
     }
 
     public void StartNewArtifact()

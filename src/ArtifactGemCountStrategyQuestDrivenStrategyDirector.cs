@@ -9,8 +9,7 @@ public class ArtifactGemCountStrategyQuestDrivenStrategyDirector : AbstractArtif
 	}
 
 	private int GetIndex(){
-		int qi = Managers.Objects.QuestManager.ActualQuestIndex;
 		// The quest index picks the strategy, and indices past the end reuse the last one.
-		return Mathf.Clamp(qi, 0, gemCountStrategies.Length - 1);
+		return Mathf.Clamp(Managers.Objects.QuestManager.ActualQuestIndex, 0, gemCountStrategies.Length - 1);
 	}
 }

@@ -132,8 +132,7 @@ public class ArtifactPlace : MonoBehaviour {
 		}
 		// The glass is only told about the change while it is active.
 		if(glassFsm.gameObject.active){
-			string eventt = (enabled)?"ENABLE":"DISABLE";
-			glassFsm.Fsm.Event(eventt);
+			glassFsm.Fsm.Event(enabled ? "ENABLE" : "DISABLE");
 		}
 	}
 	
@@ -371,8 +370,7 @@ public class ArtifactPlace : MonoBehaviour {
 	/// </summary>
 	private void DestroyChild(Transform parent){
 		if(parent.childCount > 0){
-			Transform child = parent.GetChild(0);
-			Destroy(child.gameObject);
+			Destroy(parent.GetChild(0).gameObject);
 		}
 	}
 

@@ -321,7 +321,6 @@ public class GemUsageAcolyte{
 	
 	public void GemsUsed(GEM_TYPE type, int count){
 		int numAvGems = GetNumberOfGemsOfType(type);
-		int newCount = Math.Max(0, numAvGems - count);
-		gemsCounts[type] = newCount;
+		gemsCounts[type] = Math.Max(0, numAvGems - count);
 	}
 }

@@ -22,10 +22,9 @@ public class ChangeDiary : AbstractCinematicsEvent
         // first, the diary still appears afterwards.
         yield return new WaitForSeconds(diaryVisualDelay);
 
-        GameObject go = (GameObject)Instantiate(diaryPrefab);
         // Assigning through the context destroys any previous diary and parents the new one at the
         // engine's diary position.
-        context.Diary = go;
+        context.Diary = (GameObject)Instantiate(diaryPrefab);
 
         AudioMapManager.GetInstance().dairyChange.Play();
     }

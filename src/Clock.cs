@@ -165,8 +165,7 @@ public class Clock : MonoBehaviour
     public void ReturnTimeAnimated(float timeToReturn)
     {
         // Never goes below zero. For example, 10 s elapsed minus 25 gives 0.
-        float result = Mathf.Max(0, elapsedTime - timeToReturn);
-        SetTimeAnimated(result);
+        SetTimeAnimated(Mathf.Max(0, elapsedTime - timeToReturn));
     }
 
     private void ShowFrozenFront()

@@ -7,9 +7,8 @@ public class CollectManaMamaCursorAction : AbstractMamaCursorAction {
 	
 	public override bool CanBePerformed() {
 		chosenMana = Managers.Objects.SweepingFloor.GetComponentInChildren<ManaBallCollectable>();
-		bool b = Managers.Mana.GetNonFullManaTree() != null;
 		// Needs both a mana ball on the floor and a result from GetNonFullManaTree.
-		return b && chosenMana != null;
+		return Managers.Mana.GetNonFullManaTree() != null && chosenMana != null;
 	}
 
 	protected override void FillQueue() {

@@ -69,8 +69,7 @@ public class DestroyParticlesAction : AbstractAction
 		}
 		else
 		{
-			GameObject child = transform.FindChild( childObjectNameToDestroy).gameObject;
-			return child;		
+			return transform.FindChild( childObjectNameToDestroy ).gameObject;
 		}
 	}
 }

@@ -27,7 +27,6 @@ public class ExpertStarChapterCounter : MonoBehaviour
 	{
 		// The count is capped at maxStars, so the display never reads more than, e.g., 20/20.
 		int current = Mathf.Min(SaveDataContainer.Instance.ExpertStarsCave(chapterIndex), maxStars);
-		string str = current + "/" + maxStars;
-		text.Text = str;
+		text.Text = current + "/" + maxStars;
 	}
 }

@@ -47,8 +47,7 @@ public class FrogWalkingScript  {
 	
 	private void ModifyJumpHeightAt( float height )
 	{
-		Vector3 result = new Vector3( jumpHeightModifiableModelPosition.x, jumpHeightModifiableModelPosition.y + height, jumpHeightModifiableModelPosition.z );
-		frog.jumpHeightModifiableModel.localPosition = result;
+		frog.jumpHeightModifiableModel.localPosition = new Vector3( jumpHeightModifiableModelPosition.x, jumpHeightModifiableModelPosition.y + height, jumpHeightModifiableModelPosition.z );
 	}
 	
 	public void FindNextJumpSpot()

@@ -147,8 +147,7 @@ public class GemsQuestGenerator : AbstractQuestGenerator {
     /// </summary>
     private GEM_TYPE GetNextGemType()
     {
-        GEM_TYPE nextType = phaseOne? GetNextGemTypePhaseOne() : GetNextGemTypePhaseTwo();
-        return nextType;
+        return phaseOne ? GetNextGemTypePhaseOne() : GetNextGemTypePhaseTwo();
     }
 
     private int GetNextAmountPhaseOne()

@@ -90,7 +90,6 @@ public class JewelerySpriteManager : UnityEngine.MonoBehaviour {
         UnityEngine.Transform coin = PoolManager.Pools["Misc"].Spawn(coinPrefab);
         spriteManager.AddSprite(coin.FindChild("view").gameObject);
 		
-        IncomeCoin coinComponent = coin.GetComponent<IncomeCoin>();
-		return coinComponent;
+        return coin.GetComponent<IncomeCoin>();
     }
 }

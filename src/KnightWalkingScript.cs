@@ -71,8 +71,7 @@ public class KnightWalkingScript : AbstractHeroWalkingScript {
 	
 	public void WalkToDragon (GameObject dragon) {
 		this.dragon = dragon;
-		Vector3 cylinder = dragon.transform.position;
-		modelController.FaceTo(cylinder);
+		modelController.FaceTo(dragon.transform.position);
 		
 		homing.target = dragon.transform;
 		homing.enabled = true;

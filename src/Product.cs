@@ -189,8 +189,7 @@ public class Product : MonoBehaviour {
 	/// </summary>
 	public void OnClick() {
 		
-		bool nothingToFill = NoGemToFill();
-		if (nothingToFill) {
+		if (NoGemToFill()) {
 			return;
 		}
 		

@@ -171,8 +171,7 @@ public class ProductHandler : MonoBehaviour {
 			if (useArtifactGenerator) {
 				artifactGO = artifactGenerator.GenerateArtifact().gameObject;
 			} else {
-				Transform artifact = PoolManager.Pools["Artifacts"].Spawn(GetNextArtifactPrefab());
-				artifactGO = artifact.gameObject;
+				artifactGO = PoolManager.Pools["Artifacts"].Spawn(GetNextArtifactPrefab()).gameObject;
 			}
 			yield return 0;
 			place.Artifact = artifactGO;

@@ -68,8 +68,7 @@ public class ProductsQuestGenerator : AbstractQuestGenerator{
     {
         // Amounts accumulate: with defaults the first goal is 3 or 4 and each later one is 0 or 1
         // higher, so a goal can repeat.
-        int add = UnityEngine.Random.Range(productsAddMin, productsAddMax + 1);
-        lastProductsAmount += add;
+        lastProductsAmount += UnityEngine.Random.Range(productsAddMin, productsAddMax + 1);
 
         return lastProductsAmount;
     }

@@ -67,8 +67,7 @@ public class ProgressBarFiller : MonoBehaviour {
 		this.TriggerChangeStarted(startValue, value);
 		
 		// Only the bar gets the value clamped to 0..1; both events receive the value as requested.
-		float finalValue = Mathf.Clamp01(value);
-		this.progressBar.Value = finalValue;
+		this.progressBar.Value = Mathf.Clamp01(value);
 		
 		this.TriggerChangeFinished(startValue, value);
 	}

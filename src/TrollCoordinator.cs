@@ -100,8 +100,7 @@ public class TrollCoordinator : AbstractCreatureCoordinator
 	
 	private bool IsItemInRange(Transform t, float radius)
 	{
-		Vector3 v = transform.position;
-		return Vector3.Distance(t.position, v) < radius;
+		return Vector3.Distance(t.position, transform.position) < radius;
 	}	
 	
 	private void RefreshLevel()

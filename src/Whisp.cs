@@ -226,8 +226,7 @@ public class Whisp : MonoBehaviour
 
     private bool IsItemInRange(Transform t, float radius)
     {
-        Vector3 position = transform.position;
-        return Vector3.Distance(t.position, position) < radius;
+        return Vector3.Distance(t.position, transform.position) < radius;
     }
 
     /// <summary>
