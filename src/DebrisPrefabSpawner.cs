@@ -23,10 +23,10 @@ public class DebrisPrefabSpawner : MonoBehaviour {
 	
 	void Awake () {
 		GameObject newPrefab = (GameObject) Instantiate(prefab, transform.position, transform.rotation);
-		// localScale is copied, so the result matches only if both share the same parent, which
-		// the next line ensures.
-		newPrefab.transform.localScale = transform.localScale;
 		newPrefab.transform.parent = transform.parent;
+		// localScale is copied, so the result matches only if both share the same parent, which
+		// the line above ensures.
+		newPrefab.transform.localScale = transform.localScale;
 		
 		// The prefab must carry a Debris component or this throws.
 		Debris d = newPrefab.GetComponent<Debris>();

@@ -118,6 +118,8 @@ public class School : MonoBehaviour {
 	private IEnumerator RestoreLearnButtonCoroutine( SchoolLearnButton learntButton ) {	//simulate press on school-learn-button saved earlier
 		// Short delay before replaying the press, giving the new lecture objects time to set up.
 		yield return new WaitForSeconds(0.1f);
+		// The saved count already holds this lesson, which the replayed press counts again.
+		lecturesLearnt--;
 		learntButton.Learn();
 	}
 	

@@ -70,7 +70,8 @@ namespace Game.Tests
 			return (T)UnityEngine.Object.FindObjectOfType(typeof(T));
 		}
 
-		/// <summary>The cave with two money quests, a chef's prefab and two debris piles placed by spawners.</summary>
+		/// <summary>The cave with two money quests, a chef's prefab and two debris piles placed by spawners in a scaled
+		/// parent (the spawners, and so the piles, keep the size one).</summary>
 		private static void QuestsChefAndDebris(Cave cave)
 		{
 			QuestManager quests = Find<QuestManager>();
@@ -97,6 +98,7 @@ namespace Game.Tests
 			model.AddComponent<BoxCollider>();
 			model.AddComponent<ModelHoverScript>();
 			Transform piles = GameObject.Find("Cave/@debrises").transform;
+			piles.localScale = new Vector3(2, 2, 2);
 			for (int i = 1; i <= 2; i++)
 			{
 				DebrisPrefabSpawner spawner = Cave.Child(piles, "Spawner" + i).AddComponent<DebrisPrefabSpawner>();
@@ -128,6 +130,7 @@ namespace Game.Tests
 			World.Run(0.1f);
 			c.StartDay();
 			Debris[] piles = Managers.Objects.Debrises.GetComponentsInChildren<Debris>();
+			Assert.Equal(Vector3.one, piles[0].transform.lossyScale);
 			piles[0].WorkStarted(1f);
 			World.Run(11f);
 			EZHost.Click(c.StartNightButton.GetComponent<UIButton>());

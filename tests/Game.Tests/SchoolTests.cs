@@ -130,7 +130,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>A game saved in school week brings back its two lessons; one learnt before is learnt again for
-		/// nothing, and the night's preparation keeps them once.</summary>
+		/// nothing and not counted twice, and the night's preparation keeps them once.</summary>
 		[Fact]
 		public void ARestoredSchoolShowsItsSavedLessonsAndReplaysTheOneLearnt()
 		{
@@ -141,6 +141,7 @@ namespace Game.Tests
 			school.actualLectureLearnt = true;
 			school.actualLearntLecture = SubjectMatter.SUBJECT_MATTER.TROLL_B;
 			school.lecture = 3;
+			school.lecturesLearnt = 2;
 			Managers.Player.Essences = 4;
 
 			school.Restore();
@@ -150,6 +151,7 @@ namespace Game.Tests
 			Assert.True(Managers.Player.Troll2Upgrade);
 			Assert.False(Managers.Player.Chest2Upgrade);
 			Assert.Equal(4, Managers.Player.Essences);
+			Assert.Equal(2, school.lecturesLearnt);
 			Assert.Equal(new[] { "ITEM_NOT_CHOSEN" }, Button("ChestB").buyFsm.Fsm.EventsSent);
 			SchoolLearnButton restored = Button("ChestB");
 			Managers.Objects.CaveSchoolSwapManager.PrepareSchool();
